@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using JetBrains.Annotations;
+using JetBrains.Common.Util.DataPipes;
+using JetBrains.dotTrace.Home.Presentation.ViewModels.ProfilingTypeData;
+
+namespace JetBrains.dotTrace.Home.Presentation.ViewModels.Interfaces
+{
+    /// <summary>
+    /// Lists the profiling types and tracks the selected one.
+    /// </summary>
+    public interface IProfilingTypeSelectionVm 
+    {
+        IEnumerable<ProfilingTypeVm> ProfilingTypes { get; }
+        IWriteableDataNotifier<ProfilingTypeVm> SelectedProfilingType { get; }
+
+        /// <summary>
+        /// Whether data collection begins as soon as profiling starts.
+        /// </summary>
+        IWriteableDataNotifier<bool> CollectFromStart { get; }
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using JetBrains.Annotations;
+using JetBrains.Application.UI.Commands;
+using JetBrains.Collections.Viewable;
+using JetBrains.Common.Util.DataPipes;
+using JetBrains.dotTrace.Home.Presentation.Models;
+using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
+using JetBrains.Lifetimes;
+using JetBrains.Platform.Core.ComponentModel.Settings;
+using JetBrains.Platform.Util.ComponentModel.EnvironmentInfo;
+using JetBrains.Platform.Util.Hotkeys.Controller;
+using JetBrains.Profiler;
+using JetBrains.Profiler.Host;
+using JetBrains.dotTrace.Home.Presentation.Resources;
+using JetBrains.Profiler.Home.Presentation.Common;
+using JetBrains.Profiler.Home.Presentation.Common.Controls;
+using JetBrains.Profiler.Home.Presentation.Common.Controls.Dialogs;
+
+namespace JetBrains.dotTrace.Home.Presentation.ViewModels
+{
+  /// <summary>
+  /// Base for timeline options on hosts that can resolve native symbols; adds the command that
+  /// edits symbol server paths on top of the shared timeline options.
+  /// </summary>
+  public abstract class TimelineNativeProfilingTypeOptionsVm : TimelineProfilingTypeOptionsBaseVm
+  {
+    private readonly Lifetime myLifetime;
+
+    [NotNull]
+    private readonly IDialogService myDialogService;
+
+    [NotNull]
+    private readonly NativeTimelineProfilingType myModel;
+
+    [NotNull]
+    private readonly IDataProvider<IHost> myHost;
+
+    protected TimelineNativeProfilingTypeOptionsVm(Lifetime lifetime,
+                                                   [NotNull] IDialogService dialogService,
+                                                   [NotNull] NativeTimelineProfilingType model,
+                                                   IDataProvider<IHost> host,
+                                                   TimelineUiStateBase uiState,
+                                                   [NotNull] IDataProvider<bool> isCollectNativeAllocationsEnabled,
+                                                   [NotNull] IDataProvider<string> isCollectNativeAllocationsEnabledTooltip)
+      : base(lifetime, model, uiState, isCollectNativeAllocationsEnabled, isCollectNativeAllocationsEnabledTooltip)
+    {
+      if (dialogService == null)
+        throw new ArgumentNullException("dialogService");
+
+      if (model == null)
+        throw new ArgumentNullException("model");
+
+      myLifetime = lifetime;
+      myDialogService = dialogService;
+      myModel = model;
+      myHost = host;
+
+      // The base class creates SymbolFiles with no command, so it is filled in here once the
+      // dialog service and host are known.
+      SymbolFiles.EditSymbolPathsCommand = new DelegateCommand(OnEditSymbolServers);
+    }
+
+    #region Private members
+
+    /// <summary>
+    /// Each dialog run gets its own lifetime nested in the view model's, so reads, the dialog and
+    /// its view model end with the owner. The definition is never terminated here, so it lasts as
+    /// long as the outer lifetime.
+    /// </summary>
+    private async void OnEditSymbolServers()
+    {
+      var symbolPathsLifetimeDefinition = new LifetimeDefinition(myLifetime);
+      var lifetime = symbolPathsLifetimeDefinition.Lifetime;
+
+      var symbolPaths = myModel.SymbolServerPaths.GetValue(lifetime);
+      // Host must provide IOSType; GetRequiredComponent fails if it does not.
+      var operatingSystemType = myHost.GetValue(lifetime).GetRequiredComponent<IOSType>();
+      var symbolPathsVm = new SymbolPathsVm(lifetime, myDialogService.Dispatcher, myModel.SymbolServerPaths, symbolPaths, operatingSystemType);
+
+      var dialogVm = myDialogService.ShowDialogAsync(lifetime, Strings.SymbolPathsTitle, symbolPathsVm, Strings.OkButton, Strings.CancelButton);
+      
+      var result = await dialogVm;
+      // Cancel leaves the model untouched; only OK writes the edited paths back.
+      if (!result.IsOk)
+        return;
+
+      var paths = symbolPathsVm.SymbolServerPaths;
+      // The new paths are written under the same per-dialog lifetime used to read them.
+      myModel.SymbolServerPaths.SetValue(paths, symbolPathsLifetimeDefinition.Lifetime);
+    }
+
+    #endregion
+  }
+}
