@@ -1,5 +1,4 @@
 using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
-using JetBrains.Application.UI.Actions.MainMenu;
 
 namespace JetBrains.dotTrace.Home.Presentation.Actions
 {

@@ -9,7 +9,6 @@ using JetBrains.DotTrace.Sessions.ShellComponents.FUS;
 using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.InternalLauncher;
 using JetBrains.Profiler.Windows.Profiler.FUS;
-using JetBrains.Profiler.Windows.Stop.FUS;
 using JetBrains.Profiler.Zones;
 
 namespace JetBrains.dotTrace.Home.Presentation.FUS

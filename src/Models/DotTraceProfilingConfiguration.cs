@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using JetBrains.Annotations;
 using JetBrains.Application.Settings;
 using JetBrains.dotTrace.Home.Presentation.Models.EntryPoint;

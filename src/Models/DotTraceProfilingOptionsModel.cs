@@ -5,7 +5,6 @@ using JetBrains.Application.BuildScript.Application;
 using JetBrains.Application.Threading;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.Common.Util.Shell;
-using JetBrains.dotTrace.Features;
 using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.Home.Presentation.Models;

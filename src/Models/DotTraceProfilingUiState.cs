@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using JetBrains.Application.BuildScript.Application;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.Common.Util.Shell;
-using JetBrains.dotTrace.Home.Presentation.Models.Options;
 using JetBrains.dotTrace.Home.Presentation.Models.Persistence;
 using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
 using JetBrains.Lifetimes;

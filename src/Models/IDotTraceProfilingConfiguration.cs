@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 using JetBrains.Lifetimes;
 using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
-using JetBrains.dotTrace.Home.Presentation.ViewModels.ProfilingTypeData;
 using JetBrains.Profiler;
 using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.Home.Presentation.Services;

@@ -28,6 +28,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Models
       typeof(MonoProfilingTemplate),
       typeof(UnityProfilingTemplate),
     };
-    public IEnumerable<Type> GetProfilingTemplatesTypes() => ourProfilingTemplatesTypes;
+    public IEnumerable<Type> AllProfilingTemplatesTypes => ourProfilingTemplatesTypes;
   }
 }

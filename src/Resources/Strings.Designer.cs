@@ -394,5 +394,23 @@ namespace JetBrains.dotTrace.Home.Presentation.Resources {
         return ResourceManager.GetString("EntryPoint_Unreal_Item_Description", null);
       }
     }
+    
+    public static string SymbolPathsTitle {
+      get {
+        return ResourceManager.GetString("SymbolPathsTitle", null);
+      }
+    }
+    
+    public static string OkButton {
+      get {
+        return ResourceManager.GetString("OkButton", null);
+      }
+    }
+    
+    public static string CancelButton {
+      get {
+        return ResourceManager.GetString("CancelButton", null);
+      }
+    }
   }
 }

@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using JetBrains.Annotations;
-using JetBrains.Application.SettingsExtension.Services;
 using JetBrains.Application.StdApplicationUI;
 using JetBrains.Application.UI.Help;
-using JetBrains.Application.UI.Windows.Settings;
 using JetBrains.Lifetimes;
-using JetBrains.Platform.Shell.Util;
 using JetBrains.Profiler.Home.Presentation.ViewModels;
 using JetBrains.Profiler.Home.Presentation.ViewModels.Interfaces;
 

@@ -3,6 +3,7 @@ using JetBrains.Annotations;
 using JetBrains.Common.SnapshotManagement;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.dotTrace.Home.Presentation.Models;
+using JetBrains.HabitatDetector;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.Home.Presentation.Validation;

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using JetBrains.Application.Properties;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.Common.Util.ViewModel;
 using JetBrains.Common.SnapshotManagement;

@@ -10,6 +10,7 @@ using JetBrains.Profiler.Home.Presentation.Assembler.Scoping;
 using JetBrains.Profiler.Home.Presentation.Interface.ViewModels;
 using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.UI.Icons;
+using JetBrains.Util;
 
 namespace JetBrains.dotTrace.Home.Presentation.ViewModels;
 

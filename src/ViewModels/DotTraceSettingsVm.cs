@@ -13,7 +13,6 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
   using JetBrains.Common.Util;
   using JetBrains.DataFlow;
   using JetBrains.DotTrace.Common.DalInterface.Cache;
-  using JetBrains.DotTrace.DataStructures.Settings;
   using JetBrains.DotTrace.Features.ShellComponents.BothSides.Settings;
   using JetBrains.DotTrace.Features.Util;
   using JetBrains.dotTrace.Home.Presentation.FUS;

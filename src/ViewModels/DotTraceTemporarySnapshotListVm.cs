@@ -32,7 +32,7 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
     {
       // The base filter runs first, and temporary status is required on top of it, never instead
       // of it.
-      return base.FilterSnapshots(snapshot) && snapshot.IsTemporary;
+      return base.FilterSnapshots(snapshot) && snapshot.IsTemporary.Value;
     }
   }
 }

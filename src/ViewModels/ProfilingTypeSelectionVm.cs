@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using JetBrains.Application.Help;
 using JetBrains.Application.UI.Commands;
 using JetBrains.Application.UI.Help;
-using JetBrains.Collections.Viewable;
 using JetBrains.Common.Util.ViewModel;
 using JetBrains.Common.Util.ViewModel.Commands;
 using JetBrains.Common.Util.DataPipes;

@@ -1,14 +1,11 @@
 using System;
 using JetBrains.Annotations;
 using JetBrains.Application.UI.Commands;
-using JetBrains.Collections.Viewable;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.dotTrace.Home.Presentation.Models;
 using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
 using JetBrains.Lifetimes;
-using JetBrains.Platform.Core.ComponentModel.Settings;
 using JetBrains.Platform.Util.ComponentModel.EnvironmentInfo;
-using JetBrains.Platform.Util.Hotkeys.Controller;
 using JetBrains.Profiler;
 using JetBrains.Profiler.Host;
 using JetBrains.dotTrace.Home.Presentation.Resources;
@@ -63,19 +60,17 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
     #region Private members
 
     /// <summary>
-    /// Each dialog run gets its own lifetime nested in the view model's, so reads, the dialog and
-    /// its view model end with the owner. The definition is never terminated here, so it lasts as
-    /// long as the outer lifetime.
+    /// Each dialog run gets its own lifetime nested in the view model's, so the dialog and its view
+    /// model end with the owner. The definition is never terminated here, so it lasts as long as the
+    /// outer lifetime.
     /// </summary>
     private async void OnEditSymbolServers()
     {
       var symbolPathsLifetimeDefinition = new LifetimeDefinition(myLifetime);
       var lifetime = symbolPathsLifetimeDefinition.Lifetime;
 
-      var symbolPaths = myModel.SymbolServerPaths.GetValue(lifetime);
-      // Host must provide IOSType; GetRequiredComponent fails if it does not.
-      var operatingSystemType = myHost.GetValue(lifetime).GetRequiredComponent<IOSType>();
-      var symbolPathsVm = new SymbolPathsVm(lifetime, myDialogService.Dispatcher, myModel.SymbolServerPaths, symbolPaths, operatingSystemType);
+      var symbolPaths = myModel.SymbolPaths.Value;
+      var symbolPathsVm = new SymbolPathsVm(myDialogService, symbolPaths);
 
       var dialogVm = myDialogService.ShowDialogAsync(lifetime, Strings.SymbolPathsTitle, symbolPathsVm, Strings.OkButton, Strings.CancelButton);
       
@@ -84,9 +79,7 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
       if (!result.IsOk)
         return;
 
-      var paths = symbolPathsVm.SymbolServerPaths;
-      // The new paths are written under the same per-dialog lifetime used to read them.
-      myModel.SymbolServerPaths.SetValue(paths, symbolPathsLifetimeDefinition.Lifetime);
+      myModel.SymbolPaths.Value = symbolPathsVm.GetSymbolPaths();
     }
 
     #endregion

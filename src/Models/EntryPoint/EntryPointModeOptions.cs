@@ -1,6 +1,7 @@
 using System;
 using JetBrains.Annotations;
 using JetBrains.Profiler.Home.Presentation.Assembler.Scoping;
+using JetBrains.Util;
 
 namespace JetBrains.dotTrace.Home.Presentation.Models.EntryPoint;
 

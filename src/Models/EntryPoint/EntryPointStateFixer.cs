@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
-using JetBrains.Profiler.Home.Presentation.Models.ProfilingTypes;
 
 namespace JetBrains.dotTrace.Home.Presentation.Models.EntryPoint;
 

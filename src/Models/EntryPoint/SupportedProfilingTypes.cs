@@ -5,7 +5,6 @@ using JetBrains.Common.Util.DataPipes;
 using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
 using JetBrains.Profiler.Home.Presentation.Assembler.Scoping;
 using JetBrains.Profiler.Home.Presentation.Models;
-using JetBrains.Profiler.Home.Presentation.Models.ProfilingTypes;
 
 namespace JetBrains.dotTrace.Home.Presentation.Models.EntryPoint;
 

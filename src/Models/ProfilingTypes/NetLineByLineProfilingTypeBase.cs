@@ -16,6 +16,10 @@ namespace JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes {
       // Defaults: inlining on, high accuracy off.
       EnableInlining = DataProviders.Create(true);
       HighAccuracy = DataProviders.Create(false);
+
+      // The code filter dialog edits these: the filter patterns and the mask that applies them.
+      Filters = DataProviders.Create(new string[0]);
+      FilterMask = DataProviders.Create(string.Empty);
     }
 
     public ProfileType Type {
@@ -37,6 +41,14 @@ namespace JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes {
     }
 
     public IDataController<ScopeInfo> ScopeInfo {
+      get;
+    }
+
+    public IDataController<string[]> Filters {
+      get;
+    }
+
+    public IDataController<string> FilterMask {
       get;
     }
   }

@@ -1,9 +1,6 @@
 using System.Windows.Input;
 using JetBrains.Common.Util;
 using JetBrains.dotTrace.Home.Presentation.Models;
-using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes.Net;
-using JetBrains.dotTrace.Home.Presentation.ViewModels.Core;
-using JetBrains.dotTrace.Home.Presentation.ViewModels.EntryPoint;
 
 namespace JetBrains.dotTrace.Home.Presentation.ViewModels.ChangeMode
 {

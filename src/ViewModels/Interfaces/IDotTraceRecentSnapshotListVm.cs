@@ -5,7 +5,6 @@ using JetBrains.Common.Util.ViewModel.Commands;
 using JetBrains.Common.Util.ViewModel.Sorting;
 using JetBrains.DataFlow;
 using JetBrains.dotTrace.Home.Presentation.Models;
-using JetBrains.dotTrace.Home.Presentation.ViewModels.Collection;
 using JetBrains.Profiler.Home.Presentation.Services;
 using JetBrains.Profiler.Home.Presentation.ViewModels;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using JetBrains.Common.Util.DataPipes;
-using JetBrains.dotTrace.Home.Presentation.ViewModels.ProfilingTypeData;
 
 namespace JetBrains.dotTrace.Home.Presentation.ViewModels.Interfaces
 {
@@ -10,8 +9,8 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels.Interfaces
     /// </summary>
     public interface IProfilingTypeSelectionVm 
     {
-        IEnumerable<ProfilingTypeVm> ProfilingTypes { get; }
-        IWriteableDataNotifier<ProfilingTypeVm> SelectedProfilingType { get; }
+        IEnumerable<ViewModels.ProfilingTypeVm> ProfilingTypes { get; }
+        IWriteableDataNotifier<ViewModels.ProfilingTypeVm> SelectedProfilingType { get; }
 
         /// <summary>
         /// Whether data collection begins as soon as profiling starts.
