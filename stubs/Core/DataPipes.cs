@@ -17,6 +17,11 @@ namespace JetBrains.Common.Util.DataPipes
   public interface IDataSource
   {
     /// <summary>
+    /// False while the value cannot be had: a source has none, or a safe transform failed. Value is then default.
+    /// </summary>
+    bool HasValue { get; }
+
+    /// <summary>
     /// Calls the handler after each change of the value, until the lifetime ends.
     /// </summary>
     void AdviseChange(Lifetime lifetime, Action handler);
@@ -129,25 +134,55 @@ namespace JetBrains.Common.Util.DataPipes
   }
 
   /// <summary>
+  /// Thrown by a computation to say that it has no value now.
+  /// </summary>
+  public class NoValueException : Exception
+  {
+  }
+
+  /// <summary>
   /// Base of every provider: keeps its subscribers and a cached value that is recomputed on demand.
   /// </summary>
   public abstract class DataProviderBase<T> : IDataProvider<T>
   {
     private readonly List<Action> myHandlers = new List<Action>();
+    private bool myIsComputed;
     private bool myHasValue;
     private T myValue;
 
     protected abstract T Compute();
 
+    private void Ensure()
+    {
+      if (myIsComputed)
+        return;
+      try
+      {
+        myValue = Compute();
+        myHasValue = true;
+      }
+      catch (NoValueException)
+      {
+        myValue = default;
+        myHasValue = false;
+      }
+      myIsComputed = true;
+    }
+
+    public bool HasValue
+    {
+      get
+      {
+        Ensure();
+        return myHasValue;
+      }
+    }
+
     public T Value
     {
       get
       {
-        if (!myHasValue)
-        {
-          myValue = Compute();
-          myHasValue = true;
-        }
+        Ensure();
         return myValue;
       }
     }
@@ -157,16 +192,17 @@ namespace JetBrains.Common.Util.DataPipes
     /// </summary>
     protected void Invalidate()
     {
+      var was = myIsComputed;
       var had = myHasValue;
       var old = myValue;
-      myHasValue = false;
+      myIsComputed = false;
       bool anyone;
       lock (myHandlers)
         anyone = myHandlers.Count > 0;
       if (!anyone)
         return;
-      var now = Value;
-      if (!had || !Equals(old, now))
+      Ensure();
+      if (!was || had != myHasValue || !Equals(old, myValue))
         Notify();
     }
 
@@ -181,11 +217,7 @@ namespace JetBrains.Common.Util.DataPipes
 
     public void AdviseChange(Lifetime lifetime, Action handler)
     {
-      if (!myHasValue)
-      {
-        myValue = Compute();
-        myHasValue = true;
-      }
+      Ensure();
       lock (myHandlers)
         myHandlers.Add(handler);
       lifetime.OnTermination(() =>
@@ -286,15 +318,19 @@ namespace JetBrains.Common.Util.DataPipes
   {
     private T myCurrent;
 
-    public PushedDataProvider(T initial)
+    private bool myHasCurrent;
+
+    public PushedDataProvider(bool hasValue, T initial)
     {
+      myHasCurrent = hasValue;
       myCurrent = initial;
     }
 
-    protected override T Compute() => myCurrent;
+    protected override T Compute() => myHasCurrent ? myCurrent : throw new NoValueException();
 
-    public void Push(T value)
+    public void Push(bool hasValue, T value)
     {
+      myHasCurrent = hasValue;
       myCurrent = value;
       Invalidate();
     }
@@ -408,14 +444,15 @@ namespace JetBrains.Common.Util.DataPipes
     private readonly IDataProvider<T> myThen;
 
     internal IfDataProvider(IDataProvider<bool> condition, IDataProvider<T> then)
-      : base(() => condition.Value ? then.Value : default, DataPipesEx.Subscriptions(condition, then))
+      : base(() => DataPipesEx.Get(condition) ? DataPipesEx.Get(then) : default, DataPipesEx.Subscriptions(condition, then))
     {
       myCondition = condition;
       myThen = then;
     }
 
     public IDataProvider<T> Else(IDataProvider<T> otherwise) =>
-      DataPipesEx.Computed(() => myCondition.Value ? myThen.Value : otherwise.Value, myCondition, myThen, otherwise);
+      new ComputedDataProvider<T>(() => DataPipesEx.Get(myCondition) ? DataPipesEx.Get(myThen) : DataPipesEx.Get(otherwise),
+        DataPipesEx.Subscriptions(myCondition, myThen, otherwise));
 
     public IDataProvider<T> ElseDefault() => this;
   }
@@ -465,8 +502,27 @@ namespace JetBrains.Common.Util.DataPipes
     internal static IEnumerable<Action<Action>> Subscriptions(params IDataSource[] sources) =>
       sources.Select(source => (Action<Action>) (handler => source.AdviseChange(Lifetime.Eternal, handler)));
 
+    /// <summary>
+    /// Computes only while every source has a value.
+    /// </summary>
     internal static IDataProvider<T> Computed<T>(Func<T> compute, params IDataSource[] sources) =>
-      new ComputedDataProvider<T>(compute, Subscriptions(sources));
+      new ComputedDataProvider<T>(() =>
+      {
+        Require(sources);
+        return compute();
+      }, Subscriptions(sources));
+
+    private static void Require(params IDataSource[] sources)
+    {
+      if (!sources.All(source => source.HasValue))
+        throw new NoValueException();
+    }
+
+    internal static T Get<T>(IDataProvider<T> source)
+    {
+      Require(source);
+      return source.Value;
+    }
 
     public static IDataProvider<TR> Transform<T, TR>(this IDataProvider<T> source, Func<T, TR> transform) =>
       Computed(() => transform(source.Value), source);
@@ -475,21 +531,47 @@ namespace JetBrains.Common.Util.DataPipes
       source.Combine(other, transform);
 
     /// <summary>
-    /// Null input gives the fallback instead of calling the transform.
+    /// No input, null input, or a transform that throws gives no value.
     /// </summary>
-    public static IDataProvider<TR> TransformSafe<T, TR>(this IDataProvider<T> source, Func<T, TR> transform, TR fallback = default) =>
-      Computed(() => source.Value == null ? fallback : transform(source.Value), source);
+    public static IDataProvider<TR> TransformSafe<T, TR>(this IDataProvider<T> source, Func<T, TR> transform) =>
+      new ComputedDataProvider<TR>(() => source.HasValue && source.Value != null ? Safe(() => transform(source.Value)) : throw new NoValueException(),
+        Subscriptions(source));
+
+    /// <summary>
+    /// As TransformSafe, with the fallback instead of no value.
+    /// </summary>
+    public static IDataProvider<TR> TransformSafe<T, TR>(this IDataProvider<T> source, Func<T, TR> transform, TR fallback)
+    {
+      var safe = source.TransformSafe(transform);
+      return new ComputedDataProvider<TR>(() => safe.HasValue ? safe.Value : fallback, Subscriptions(safe));
+    }
+
+    private static TR Safe<TR>(Func<TR> compute)
+    {
+      try
+      {
+        return compute();
+      }
+      catch (Exception e) when (!(e is NoValueException))
+      {
+        throw new NoValueException();
+      }
+    }
 
     public static IDataController<TR> TransformToController<T, TR>(this IDataController<T> source, Func<T, TR> forward, Func<TR, T> backward, Lifetime lifetime) =>
-      new ComputedDataController<TR>(() => forward(source.Value), value => source.Value = backward(value), Subscriptions(source));
+      new ComputedDataController<TR>(() => forward(Get(source)), value => source.Value = backward(value), Subscriptions(source));
 
     /// <summary>
     /// The transform sees the new value and its own previous result.
     /// </summary>
     public static IDataProvider<T> TransformWithPrevious<T>(this IDataProvider<T> source, Func<T, T, T> transform)
     {
-      var result = new PushedDataProvider<T>(transform(source.Value, default));
-      source.AdviseChange(Lifetime.Eternal, () => result.Push(transform(source.Value, result.Value)));
+      var result = new PushedDataProvider<T>(source.HasValue, source.HasValue ? transform(source.Value, default) : default);
+      source.AdviseChange(Lifetime.Eternal, () =>
+      {
+        if (source.HasValue)
+          result.Push(true, transform(source.Value, result.Value));
+      });
       return result;
     }
 
@@ -498,9 +580,11 @@ namespace JetBrains.Common.Util.DataPipes
     /// </summary>
     public static IDataProvider<TR> TransformAsync<T, TR>(this IDataProvider<T> source, DataPipeLifetime lifetime, Func<T, TR> transform)
     {
-      var result = new PushedDataProvider<TR>(default);
+      var result = new PushedDataProvider<TR>(false, default);
       void Start()
       {
+        if (!source.HasValue)
+          return;
         var input = source.Value;
         DataPipeDispatcher.Background(() =>
         {
@@ -508,7 +592,7 @@ namespace JetBrains.Common.Util.DataPipes
           DataPipeDispatcher.Post(() =>
           {
             if (lifetime.Lifetime.IsAlive)
-              result.Push(output);
+              result.Push(true, output);
           });
         });
       }
@@ -526,10 +610,10 @@ namespace JetBrains.Common.Util.DataPipes
       Computed(() => combine(source.Value, second.Value, third.Value), source, second, third);
 
     /// <summary>
-    /// Gives default while either input is null.
+    /// No value while either input is null or the combination throws.
     /// </summary>
     public static IDataProvider<TR> CombineSafe<T1, T2, TR>(this IDataProvider<T1> source, IDataProvider<T2> other, Func<T1, T2, TR> combine) =>
-      Computed(() => source.Value == null || other.Value == null ? default : combine(source.Value, other.Value), source, other);
+      Computed(() => source.Value == null || other.Value == null ? throw new NoValueException() : Safe(() => combine(source.Value, other.Value)), source, other);
 
     /// <summary>
     /// Follows the provider that the selector gives for the current value.
@@ -545,7 +629,7 @@ namespace JetBrains.Common.Util.DataPipes
         lifetime = new LifetimeDefinition();
         inner.Value?.AdviseChange(lifetime.Lifetime, () => result?.Refresh());
       }
-      result = new ComputedDataProvider<TR>(() => inner.Value == null ? default : inner.Value.Value, new Action<Action>[]
+      result = new ComputedDataProvider<TR>(() => Get(Get(inner) ?? throw new NoValueException()), new Action<Action>[]
       {
         handler => inner.AdviseChange(Lifetime.Eternal, () =>
         {
@@ -578,18 +662,18 @@ namespace JetBrains.Common.Util.DataPipes
 
     private static IDataProvider<T> Deferred<T>(IDataProvider<T> source, Action<Action> schedule)
     {
-      var result = new PushedDataProvider<T>(source.Value);
-      source.AdviseChange(Lifetime.Eternal, () => schedule(() => result.Push(source.Value)));
+      var result = new PushedDataProvider<T>(source.HasValue, source.Value);
+      source.AdviseChange(Lifetime.Eternal, () => schedule(() => result.Push(source.HasValue, source.Value)));
       return result;
     }
 
     public static IDataProvider<T> SwitchToThreadPool<T>(this IDataProvider<T> source, Lifetime lifetime)
     {
-      var result = new PushedDataProvider<T>(default);
+      var result = new PushedDataProvider<T>(false, default);
       void Start()
       {
-        var value = source.Value;
-        DataPipeDispatcher.Background(() => result.Push(value));
+        var (has, value) = (source.HasValue, source.Value);
+        DataPipeDispatcher.Background(() => result.Push(has, value));
       }
       source.AdviseChange(lifetime, Start);
       Start();
@@ -598,11 +682,11 @@ namespace JetBrains.Common.Util.DataPipes
 
     public static IDataProvider<T> SwitchToMainThread<T>(this IDataProvider<T> source, Lifetime lifetime)
     {
-      var result = new PushedDataProvider<T>(default);
+      var result = new PushedDataProvider<T>(false, default);
       void Start()
       {
-        var value = source.Value;
-        DataPipeDispatcher.Post(() => result.Push(value));
+        var (has, value) = (source.HasValue, source.Value);
+        DataPipeDispatcher.Post(() => result.Push(has, value));
       }
       source.AdviseChange(lifetime, Start);
       Start();
@@ -610,12 +694,17 @@ namespace JetBrains.Common.Util.DataPipes
     }
 
     /// <summary>
-    /// Calls the handler with the current value and then with each change.
+    /// Calls the handler with the current value and then with each change, while there is a value.
     /// </summary>
     public static void Subscribe<T>(this IDataProvider<T> source, Lifetime lifetime, Action<T> handler)
     {
-      source.AdviseChange(lifetime, () => handler(source.Value));
-      handler(source.Value);
+      void Call()
+      {
+        if (source.HasValue)
+          handler(source.Value);
+      }
+      source.AdviseChange(lifetime, Call);
+      Call();
     }
 
     /// <summary>
@@ -677,7 +766,7 @@ namespace JetBrains.Common.Util.DataPipes
     public static IDataController<T> InjectUiState<T>(this IDataController<T> model, IDataController<T> uiState, Lifetime lifetime)
     {
       model.Value = uiState.Value;
-      return new ComputedDataController<T>(() => model.Value, value =>
+      return new ComputedDataController<T>(() => Get(model), value =>
       {
         model.Value = value;
         uiState.Value = value;

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using BeatyBit.Armature.Core;
+using JetBrains.dotTrace.Home.Presentation.Scoping;
+using JetBrains.Lifetimes;
+using JetBrains.Profiler.Home.Presentation.Assembler;
+using JetBrains.Util;
+
+namespace JetBrains.dotTrace.Home.Presentation.Tests
+{
+  /// <summary>
+  /// The home screen as a host builds it: host stand-ins, then the module's registrations, over a fresh data folder.
+  /// </summary>
+  public sealed class Home : IDisposable
+  {
+    private readonly LifetimeDefinition myLifetime = new LifetimeDefinition();
+
+    public Home(string folder = null)
+    {
+      Folder = folder ?? Path.Combine(Path.GetTempPath(), "home-tests-" + Guid.NewGuid().ToString("N"));
+      Builder = new Builder(myLifetime.Lifetime);
+      var lifetime = myLifetime.Lifetime;
+      Builder.RegisterHost(lifetime, FileSystemPath.Parse(Folder), typeof(ScopeRegistry).Assembly);
+      Builder.RegisterEntryPointDescriptors();
+      Builder.RegisterEntryPoints(lifetime);
+      Builder.RegisterUsageStatistics(lifetime, HomeHost.AllZones);
+      Builder.RegisterHomeEntities(lifetime);
+      Builder.RegisterModuleServices(lifetime);
+    }
+
+    public string Folder { get; }
+    public Builder Builder { get; }
+
+    public T Get<T>() => Builder.Build<T>();
+
+    public void Dispose() => myLifetime.Terminate();
+  }
+}
