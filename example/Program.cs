@@ -67,7 +67,8 @@ namespace Example
         builder.Build<IRecentSnapshotsStorage>(), builder.Build<IAsyncAppIconExtractor>(), DataProviders.Create<IDotTraceLiteRecentSnapshotFacade>(null),
         LiteFilter));
       ourRoots["actions"] = Constant(builder.Build<IActionManager>().Groups);
-      ourRoots["runtimes"] = Constant(new DotTraceSupportedRuntimes().GetSupportedRuntimes());
+      ourRoots["runtimes"] = Constant(builder.Build<ISupportedRuntimes>().GetSupportedRuntimes());
+      ourRoots["session"] = Constant(builder.Build<JetBrains.Profiler.Home.Presentation.Interface.Services.IProfilingSession>());
       var targets = builder.Build<ITargetSelectorModel>();
 
       Console.WriteLine($"Profiler home (data in {folder}). Type 'help' for the commands.");
@@ -106,11 +107,11 @@ namespace Example
     private const string Help = @"Commands (a path is Root.Property[.Property...], with [N] for the N-th item; the default root is 'screen'):
   menu                      the home menu
   go N                      choose menu item N and show its screen
-  show [PATH]               what a screen (or a part of it) shows; roots: screen, header, options, footer, temporary, lite, actions, runtimes
+  show [PATH]               what a screen (or a part of it) shows; roots: screen, header, options, footer, temporary, lite, actions, runtimes, session
   set PATH VALUE            write a field (true/false, numbers, names of choices, text; #N takes item N of the field's list)
-  do PATH [ARGUMENT]        press a button (run a command)
+  do PATH [ARGUMENT]        press a button (run a command; a link's button takes its link)
   template KIND PATH [ARGS] create a template: standalone, coreclr, mono, unity or unreal, for the program at PATH
-  lite-filter TYPE          the lite list's snapshot filter: All, Sampling, TimeBased (or none)
+  lite-filter TYPE [FILES]  the lite list's snapshot filter: All, Sampling, TimeBased (or none), less the snapshot files FILES (a|b)
   quit                      leave";
 
     private static bool Execute(string[] words, ITargetSelectorModel targets)
@@ -135,7 +136,10 @@ namespace Example
           break;
         case "do":
           var command = (ICommand) Resolve(words[1]);
-          var argument = words.Length > 2 ? words[2] : null;
+          object argument = words.Length > 2 ? words[2] : null;
+          // A link's button takes the link itself, as the tutorials view binds it.
+          if (argument == null && words[1].LastIndexOf('.') is var dot && dot > 0 && Unwrap(Resolve(words[1].Substring(0, dot))) is BaseLink link)
+            argument = link;
           if (!command.CanExecute(argument))
             Console.WriteLine("(the button is disabled)");
           else
@@ -146,7 +150,8 @@ namespace Example
           break;
         case "lite-filter":
           ((IDataController<SnapshotFilter>) LiteFilter).Value = words.Length < 2 || words[1] == "none"
-            ? null : new SnapshotFilter(Enum.Parse<SnapshotType>(words[1], true));
+            ? null : new SnapshotFilter(Enum.Parse<SnapshotType>(words[1], true),
+              words.Length > 2 ? words[2].Split('|').Select(FileSystemPath.Parse) : null);
           break;
         default:
           Console.WriteLine("unknown command; type 'help'");
@@ -200,7 +205,9 @@ namespace Example
       {
         current = Unwrap(current);
         var name = part.Split('[')[0];
-        var property = current?.GetType().GetProperties().FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)
+        // A property a view reads through an interface the object implements explicitly counts too.
+        var property = current?.GetType().GetProperties().Concat(current.GetType().GetInterfaces().SelectMany(i => i.GetProperties()))
+                         .FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)
                        ?? throw new ArgumentException($"no '{name}' on {current?.GetType().Name ?? "null"}");
         current = Index(property.GetValue(current), part);
       }
@@ -327,7 +334,7 @@ namespace Example
         var unwrapped = Unwrap(propertyValue);
         if (unwrapped == null || unwrapped is string || unwrapped.GetType().IsPrimitive || unwrapped is Enum || unwrapped is DateTime
             || unwrapped is TimeSpan || unwrapped is FileSystemPath || unwrapped is Guid || unwrapped is IconId)
-          Console.WriteLine($"{indent}  {property.Name}: {Describe(unwrapped)}");
+          Console.WriteLine($"{indent}  {property.Name}: {Describe(unwrapped)}{Errors(propertyValue)}");
         else
         {
           Console.WriteLine($"{indent}  {property.Name}:");
@@ -337,6 +344,10 @@ namespace Example
     }
 
     private static readonly HashSet<string> Hidden = new HashSet<string> { "Activator", "Initializer", "LazyDataContext", "Id", "Search", "Comparer" };
+
+    // What a view shows beside a field that reports data errors (INotifyDataErrorInfo).
+    private static string Errors(object field) => field is INotifyDataErrorInfo { HasErrors: true } errors
+      ? $"  (error: {string.Join("; ", errors.GetErrors("Value").Cast<object>())})" : "";
 
     private static string Describe(object value) => value switch
     {

@@ -21,7 +21,7 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
       {
         // The mapping provider may be null, and its mapping may return null; either way the
         // unmapped URL is opened.
-        Process.Start(resourceMappingProvider?.Map(LearnAboutDtUrl) ?? LearnAboutDtUrl);
+        Process.Start(new ProcessStartInfo(resourceMappingProvider?.Map(LearnAboutDtUrl) ?? LearnAboutDtUrl) { UseShellExecute = true });
       });
     }
 

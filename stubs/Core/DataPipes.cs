@@ -149,6 +149,7 @@ namespace JetBrains.Common.Util.DataPipes
     private bool myIsComputed;
     private bool myHasValue;
     private T myValue;
+    private int myVersion;
 
     protected abstract T Compute();
 
@@ -156,6 +157,7 @@ namespace JetBrains.Common.Util.DataPipes
     {
       if (myIsComputed)
         return;
+      var version = myVersion;
       try
       {
         myValue = Compute();
@@ -166,7 +168,8 @@ namespace JetBrains.Common.Util.DataPipes
         myValue = default;
         myHasValue = false;
       }
-      myIsComputed = true;
+      // A source that changed meanwhile (on another thread) leaves the value to be computed again.
+      myIsComputed = version == myVersion;
     }
 
     public bool HasValue
@@ -195,6 +198,7 @@ namespace JetBrains.Common.Util.DataPipes
       var was = myIsComputed;
       var had = myHasValue;
       var old = myValue;
+      myVersion++;
       myIsComputed = false;
       bool anyone;
       lock (myHandlers)
@@ -616,11 +620,11 @@ namespace JetBrains.Common.Util.DataPipes
       Computed(() => source.Value == null || other.Value == null ? throw new NoValueException() : Safe(() => combine(source.Value, other.Value)), source, other);
 
     /// <summary>
-    /// Follows the provider that the selector gives for the current value.
+    /// Follows the provider that the selector gives for the current value; a null value selects none (no value).
     /// </summary>
     public static IDataProvider<TR> Select<T, TR>(this IDataProvider<T> source, Func<T, IDataProvider<TR>> selector)
     {
-      var inner = source.Transform(selector);
+      var inner = source.Transform(value => value == null ? null : selector(value));
       var lifetime = new LifetimeDefinition();
       ComputedDataProvider<TR> result = null;
       void Follow()
@@ -673,7 +677,8 @@ namespace JetBrains.Common.Util.DataPipes
       void Start()
       {
         var (has, value) = (source.HasValue, source.Value);
-        DataPipeDispatcher.Background(() => result.Push(has, value));
+        // Leaves for the pool once the main thread is free, so the pipe is not computed on two threads at once.
+        DataPipeDispatcher.Post(() => DataPipeDispatcher.Background(() => result.Push(has, value)));
       }
       source.AdviseChange(lifetime, Start);
       Start();

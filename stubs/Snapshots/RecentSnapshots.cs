@@ -53,7 +53,7 @@ namespace JetBrains.Common.SnapshotManagement
     IDataProvider<IEnumerable<ILiveRecentSnapshot>> Snapshots { get; }
 
     /// <summary>
-    /// Re-reads the folder: new records come in, removed ones leave.
+    /// Re-reads the folder: new records come in; removed ones stay, reported missing, until deleted from the list.
     /// </summary>
     void Refresh();
 
@@ -250,7 +250,9 @@ namespace JetBrains.Common.SnapshotManagement
         var files = Folder.GetChildFiles()
           .Where(f => string.Equals(Path.GetExtension(f.FullPath), SnapshotRecord.Extension, StringComparison.OrdinalIgnoreCase))
           .ToList();
-        foreach (var gone in myLoaded.Keys.Except(files).ToList())
+        // A record that vanished from the current folder stays listed (its file reported missing) until deleted
+        // from the list; those of an earlier folder leave.
+        foreach (var gone in myLoaded.Keys.Except(files).Where(f => !Folder.Equals(f.Directory)).ToList())
         {
           myLoaded[gone].Definition.Terminate();
           myLoaded.Remove(gone);
@@ -279,6 +281,9 @@ namespace JetBrains.Common.SnapshotManagement
       var file = snapshot.IndexFilePath.Value;
       if (file.ExistsFile)
         File.Delete(file.FullPath);
+      lock (myLoaded)
+        if (myLoaded.Remove(file, out var deleted))
+          deleted.Definition.Terminate();
       Refresh();
     }
 

@@ -6,6 +6,9 @@ using JetBrains.Lifetimes;
 using JetBrains.Profiler.Home.Presentation.Assembler;
 using JetBrains.Util;
 
+// The data pipes share one main-thread queue, so the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace JetBrains.dotTrace.Home.Presentation.Tests
 {
   /// <summary>
