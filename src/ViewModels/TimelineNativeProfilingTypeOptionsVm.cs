@@ -5,7 +5,6 @@ using JetBrains.Common.Util.DataPipes;
 using JetBrains.dotTrace.Home.Presentation.Models;
 using JetBrains.dotTrace.Home.Presentation.Models.ProfilingTypes;
 using JetBrains.Lifetimes;
-using JetBrains.Platform.Util.ComponentModel.EnvironmentInfo;
 using JetBrains.Profiler;
 using JetBrains.Profiler.Host;
 using JetBrains.dotTrace.Home.Presentation.Resources;

@@ -91,13 +91,3 @@ namespace JetBrains.Application.UI.PersistentSidebar.Header.Manager
   {
   }
 }
-
-namespace JetBrains.Platform.Util.ComponentModel.EnvironmentInfo
-{
-  /// <summary>
-  /// The operating system a host runs on, as a host component.
-  /// </summary>
-  public interface IOSType
-  {
-  }
-}
