@@ -13,7 +13,6 @@ using JetBrains.Application.UI.Actions.ActionManager;
 using JetBrains.Common.SnapshotManagement;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.Common.Util.Shell.IconExtractor;
-using JetBrains.Common.Util.Shell.ProductSettings;
 using JetBrains.DotTrace.Features.OpenSnapshotDialog;
 using JetBrains.dotTrace.Home.Presentation.Scoping;
 using JetBrains.dotTrace.Home.Presentation.Services;
@@ -68,7 +67,8 @@ namespace Example
         LiteFilter));
       ourRoots["actions"] = Constant(builder.Build<IActionManager>().Groups);
       ourRoots["runtimes"] = Constant(builder.Build<ISupportedRuntimes>().GetSupportedRuntimes());
-      ourRoots["session"] = Constant(builder.Build<JetBrains.Profiler.Home.Presentation.Interface.Services.IProfilingSession>());
+      var session = builder.Build<JetBrains.Profiler.Home.Presentation.Interface.Services.IProfilingSession>();
+      ourRoots["session"] = Constant(session);
       var targets = builder.Build<ITargetSelectorModel>();
 
       Console.WriteLine($"Profiler home (data in {folder}). Type 'help' for the commands.");
@@ -90,6 +90,12 @@ namespace Example
         {
           Console.WriteLine($"error: {(e is TargetInvocationException t ? t.InnerException : e).Message}");
         }
+      }
+      // A session still running ends before the host does, so its snapshot is written.
+      for (var i = 0; i < 600 && session.IsActive.Value; i++)
+      {
+        System.Threading.Thread.Sleep(100);
+        DataPipeDispatcher.Pump();
       }
       return 0;
     }
@@ -158,7 +164,7 @@ namespace Example
           return true;
       }
       DataPipeDispatcher.Pump();
-      Print(words[0] == "show" && words.Length > 1 ? words[1] : RootOf(words.Length > 1 && words[0] != "go" ? words[1] : "screen"));
+      Print(words[0] == "show" && words.Length > 1 ? words[1] : words[0] == "lite-filter" ? "lite" : RootOf(words.Length > 1 && words[0] != "go" ? words[1] : "screen"));
       return true;
     }
 
@@ -205,14 +211,18 @@ namespace Example
       {
         current = Unwrap(current);
         var name = part.Split('[')[0];
-        // A property a view reads through an interface the object implements explicitly counts too.
-        var property = current?.GetType().GetProperties().Concat(current.GetType().GetInterfaces().SelectMany(i => i.GetProperties()))
-                         .FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)
-                       ?? throw new ArgumentException($"no '{name}' on {current?.GetType().Name ?? "null"}");
-        current = Index(property.GetValue(current), part);
+        current = Index(FindProperty(current, name).GetValue(current), part);
       }
       return current;
     }
+
+    /// <summary>
+    /// A property a view reads through an interface the object implements explicitly counts too.
+    /// </summary>
+    private static PropertyInfo FindProperty(object owner, string name) =>
+      owner?.GetType().GetProperties().Concat(owner.GetType().GetInterfaces().SelectMany(i => i.GetProperties()))
+        .FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)
+      ?? throw new ArgumentException($"no '{name}' on {owner?.GetType().Name ?? "null"}");
 
     private static object Index(object value, string part)
     {
@@ -242,7 +252,7 @@ namespace Example
       var owner = dot < 0 ? ourRoots["screen"]() : Resolve(path.Substring(0, dot));
       owner = Unwrap(owner);
       var name = path.Substring(dot + 1);
-      var property = owner.GetType().GetProperty(name) ?? throw new ArgumentException($"no '{name}' on {owner.GetType().Name}");
+      var property = FindProperty(owner, name);
       var field = property.GetValue(owner);
       var writeable = field?.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType &&
         (i.GetGenericTypeDefinition() == typeof(IWriteableDataNotifier<>) || i.GetGenericTypeDefinition() == typeof(IDataController<>)));
@@ -308,7 +318,7 @@ namespace Example
         return;
       }
       var properties = value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-        .Where(p => p.GetIndexParameters().Length == 0 && !Hidden.Contains(p.Name)).ToList();
+        .Where(p => p.GetIndexParameters().Length == 0 && !ourHidden.Contains(p.Name)).ToList();
       if (properties.Count == 0 || value.GetType().GetMethod("ToString", Type.EmptyTypes)?.DeclaringType != typeof(object) && depth > 0)
       {
         Console.WriteLine($"{indent}{value}");
@@ -343,7 +353,7 @@ namespace Example
       }
     }
 
-    private static readonly HashSet<string> Hidden = new HashSet<string> { "Activator", "Initializer", "LazyDataContext", "Id", "Search", "Comparer" };
+    private static readonly HashSet<string> ourHidden = new HashSet<string> { "Activator", "Initializer", "LazyDataContext", "Id", "Search", "Comparer" };
 
     // What a view shows beside a field that reports data errors (INotifyDataErrorInfo).
     private static string Errors(object field) => field is INotifyDataErrorInfo { HasErrors: true } errors

@@ -82,12 +82,9 @@ namespace JetBrains.DataFlow
 
     public Property(string id, T value = default)
     {
-      Id = id;
       myValue = value;
       Change = new Signal<PropertyChangedEventArgs<T>>(() => new PropertyChangedEventArgs<T>(false, default, myValue));
     }
-
-    public string Id { get; }
 
     public ISignal<PropertyChangedEventArgs<T>> Change { get; }
 

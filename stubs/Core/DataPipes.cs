@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Input;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 
@@ -101,7 +100,7 @@ namespace JetBrains.Common.Util.DataPipes
         {
           lock (ourQueue)
           {
-            ourPending--;
+            Interlocked.Decrement(ref ourPending);
             Monitor.PulseAll(ourQueue);
           }
         }
@@ -254,7 +253,6 @@ namespace JetBrains.Common.Util.DataPipes
           return;
         myStored = value;
         Invalidate();
-        Notify();
       }
     }
 
@@ -585,17 +583,20 @@ namespace JetBrains.Common.Util.DataPipes
     public static IDataProvider<TR> TransformAsync<T, TR>(this IDataProvider<T> source, DataPipeLifetime lifetime, Func<T, TR> transform)
     {
       var result = new PushedDataProvider<TR>(false, default);
+      var latest = 0;
       void Start()
       {
         if (!source.HasValue)
           return;
         var input = source.Value;
+        var version = Interlocked.Increment(ref latest);
         DataPipeDispatcher.Background(() =>
         {
           var output = transform(input);
+          // Only the newest input's result is shown; an older one that ends later is dropped.
           DataPipeDispatcher.Post(() =>
           {
-            if (lifetime.Lifetime.IsAlive)
+            if (lifetime.Lifetime.IsAlive && version == latest)
               result.Push(true, output);
           });
         });

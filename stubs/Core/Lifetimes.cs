@@ -8,6 +8,7 @@ namespace JetBrains.Lifetimes
   {
     private readonly List<Action> myActions = new List<Action>();
     private readonly bool myIsEternal;
+    private readonly LifetimeDefinition myParent;
 
     public LifetimeDefinition()
     {
@@ -15,7 +16,8 @@ namespace JetBrains.Lifetimes
 
     public LifetimeDefinition(Lifetime parent)
     {
-      parent.OnTermination(Terminate);
+      myParent = parent.Definition;
+      myParent.OnTermination(Terminate);
     }
 
     private LifetimeDefinition(bool isEternal)
@@ -33,26 +35,34 @@ namespace JetBrains.Lifetimes
     {
       if (myIsEternal)
         return;
-      if (!IsAlive)
-      {
-        action();
-        return;
-      }
       lock (myActions)
-        myActions.Add(action);
+      {
+        if (IsAlive)
+        {
+          myActions.Add(action);
+          return;
+        }
+      }
+      action();
     }
 
     public void Terminate()
     {
-      if (myIsEternal || !IsAlive)
+      if (myIsEternal)
         return;
-      IsAlive = false;
       Action[] actions;
       lock (myActions)
       {
+        if (!IsAlive)
+          return;
+        IsAlive = false;
         actions = myActions.ToArray();
         myActions.Clear();
       }
+      // A nested definition that ends first leaves its parent's list.
+      if (myParent != null)
+        lock (myParent.myActions)
+          myParent.myActions.Remove(Terminate);
       for (var i = actions.Length - 1; i >= 0; i--)
         actions[i]();
     }
@@ -74,7 +84,7 @@ namespace JetBrains.Lifetimes
 
     public static Lifetime Eternal => new Lifetime(LifetimeDefinition.ourEternal);
 
-    private LifetimeDefinition Definition => myDefinition ?? LifetimeDefinition.ourEternal;
+    internal LifetimeDefinition Definition => myDefinition ?? LifetimeDefinition.ourEternal;
 
     public bool IsAlive => Definition.IsAlive;
 

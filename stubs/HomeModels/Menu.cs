@@ -45,16 +45,17 @@ namespace JetBrains.Profiler.Home.Presentation.Services
   /// </summary>
   public interface IMenuItemInitializer
   {
-    IDataProvider<bool> IsInitialized { get; }
     void Initialize();
   }
 
+  /// <summary>
+  /// A console screen needs nothing prepared before it is first shown.
+  /// </summary>
   public class MenuItemInitializer : IMenuItemInitializer
   {
-    private readonly IDataController<bool> myIsInitialized = DataProviders.Create(false);
-
-    public IDataProvider<bool> IsInitialized => myIsInitialized;
-    public void Initialize() => myIsInitialized.Value = true;
+    public void Initialize()
+    {
+    }
   }
 }
 

@@ -17,7 +17,6 @@ namespace JetBrains.Profiler.Home.Presentation.Models
     /// <summary>
     /// Name of the child process to profile; null means the started process itself.
     /// </summary>
-    IDataController<string> SelectedProcessFilter { get; }
     IList<string> ProcessFilters { get; }
     IDataController<bool> IsProcessFiltersEnabled { get; }
     IDataController<ControlKind> ProfilingControlMode { get; }
@@ -34,10 +33,7 @@ namespace JetBrains.Profiler.Home.Presentation.Models
       [NotNull] ISettingsFactory uiStateFactory, [NotNull] ICoreHostOptionsProvider coreHostOptionsProvider)
     {
       if (profileTarget == null) throw new ArgumentNullException(nameof(profileTarget));
-      TargetSelector = profileTarget;
     }
-
-    protected ProfileTargetSelector TargetSelector { get; }
 
     public IDataController<string> SelectedProcessFilter { get; } = DataProviders.Create<string>(null);
     public IList<string> ProcessFilters { get; } = new List<string>();
@@ -50,9 +46,6 @@ namespace JetBrains.Profiler.Home.Presentation.Models
   /// </summary>
   public interface IProfilingUiState
   {
-    IDataController<string> SelectedRunConfig { get; }
-    IDataController<string> SelectedProcessName { get; }
-    IDataController<string> SelectedProfileTargetType { get; }
     IDataController<string> SelectedProcessFilter { get; }
     IDataController<ControlKind> SelectedControlKind { get; }
   }

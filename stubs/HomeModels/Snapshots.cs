@@ -80,11 +80,8 @@ namespace JetBrains.Profiler.Home.Presentation.Models
       [NotNull] IMenuItemInitializer initializer)
     {
       if (snapshotsCollection == null) throw new ArgumentNullException(nameof(snapshotsCollection));
-      SnapshotsCollection = snapshotsCollection;
       Models = snapshotsCollection.Snapshots.Transform(snapshots => (IEnumerable<T>) BuildModels(snapshots));
     }
-
-    protected IRecentSnapshotsCollection SnapshotsCollection { get; }
 
     public IDataProvider<IEnumerable<T>> Models { get; }
 

@@ -1,6 +1,5 @@
 // Stand-in for the profiler home host's profiling templates: saved kinds of target to start (the host cannot be had here).
 using System;
-using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.Windows.Info;
 
 namespace JetBrains.Profiler.Home.Presentation.Models

@@ -1,5 +1,4 @@
 // Stand-in for the profiler home host's validation: named rules, their messages and snapshot validation (the host cannot be had here).
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

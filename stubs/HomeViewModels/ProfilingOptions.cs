@@ -8,7 +8,6 @@ using JetBrains.Common.Util.DataPipes;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.Configuration.Options;
 using JetBrains.Profiler.Home.Presentation.Common.Controls.Dialogs;
-using JetBrains.Profiler.Home.Presentation.Interface.Services;
 using JetBrains.Profiler.Home.Presentation.Interface.ViewModels;
 using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.Home.Presentation.Services;

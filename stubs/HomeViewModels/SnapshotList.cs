@@ -54,16 +54,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
     public IDataNotifier<ISnapshotVm<TModel>> SelectedItem { get; }
     public IReadOnlyList<string> SelectedKeys => Items.Select(item => item.Id).ToList();
 
-    /// <summary>
-    /// Selects the shown rows with these snapshot ids; unknown ids are skipped.
-    /// </summary>
-    public void Select(params string[] ids)
-    {
-      Items.Clear();
-      foreach (var row in myRows.Value ?? new ISnapshotVm<TModel>[0])
-        if (ids.Contains(row.Id))
-          Items.Add(row);
-    }
   }
 
   /// <summary>

@@ -12,7 +12,6 @@ using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.Home.Presentation.Services;
 using JetBrains.Profiler.Host;
 using JetBrains.Profiler.Windows.Argument;
-using JetBrains.Profiler.Windows.Info;
 
 namespace JetBrains.Profiler.Home.Presentation.ViewModels
 {
@@ -133,17 +132,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
         }
       }
       myAll.Value = list.OrderBy(p => p.ProcessInfo.Name, StringComparer.OrdinalIgnoreCase).ToList();
-    }
-
-    /// <summary>
-    /// Chooses the shown process with this id; false when none.
-    /// </summary>
-    public bool Select(int processId)
-    {
-      var process = Processes.Value.FirstOrDefault(p => p.ProcessInfo.Id == processId);
-      if (process != null)
-        mySelector.Select(process);
-      return process != null;
     }
 
     private static ClrEngine ToEngine(RuntimeType type) => type switch

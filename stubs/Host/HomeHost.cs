@@ -1,7 +1,6 @@
 // Stand-in for the profiler home host's start-up (the host cannot be had here): its scopes, and the registration
 // of its own services, the stand-ins of stubs/, in the builder before it calls the module's registrations.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using BeatyBit.Armature.Core;
 using JetBrains.Application.BuildScript.Application;
@@ -16,7 +15,6 @@ using JetBrains.UsageStatistics.FUS.EventLog;
 using JetBrains.UsageStatistics.FUS.EventLog.Fus;
 using JetBrains.Application.BuildScript.Application.Zones;
 using JetBrains.Application.Communication;
-using JetBrains.Application.I18n;
 using JetBrains.Application.JetBrainsShared;
 using JetBrains.Application.License2;
 using JetBrains.Application.Settings;
@@ -25,7 +23,6 @@ using JetBrains.Application.StdApplicationUI.About;
 using JetBrains.Application.Threading;
 using JetBrains.Application.UI.Actions.ActionManager;
 using JetBrains.Application.UI.Controls.FileSystem;
-using JetBrains.Application.UI.Controls.Misc;
 using JetBrains.Application.UI.Help;
 using JetBrains.Application.UI.Help.Feedback;
 using JetBrains.Common.ArmatureExtension;
@@ -41,7 +38,6 @@ using JetBrains.Lifetimes;
 using JetBrains.Profiler.Home.Presentation.Assembler.Scoping;
 using JetBrains.Profiler.Home.Presentation.Common.Controls.Dialogs;
 using JetBrains.Profiler.Home.Presentation.Interface.Services;
-using JetBrains.Profiler.Home.Presentation.Interface.ViewModels;
 using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.Home.Presentation.Services;
 using JetBrains.Profiler.Home.Presentation.ViewModels;
@@ -49,7 +45,6 @@ using JetBrains.Profiler.Home.Presentation.ViewModels.Interfaces;
 using JetBrains.Profiler.Host;
 using JetBrains.Profiler.InternalLauncher;
 using JetBrains.Profiler.Zones;
-using JetBrains.UI.Feedback;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
 

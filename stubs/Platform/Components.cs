@@ -63,10 +63,7 @@ namespace JetBrains.Application
   {
     public ShellComponentAttribute(Instantiation instantiation)
     {
-      Instantiation = instantiation;
     }
-
-    public Instantiation Instantiation { get; }
   }
 }
 

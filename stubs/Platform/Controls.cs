@@ -12,12 +12,7 @@ namespace JetBrains.Application.UI.Controls.FileSystem
     /// <summary>
     /// The chosen folder, or null when cancelled.
     /// </summary>
-    Task<FileSystemPath> BrowseForFolderAsync(string title, FileSystemPath initialFolder = null);
-
-    /// <summary>
-    /// The chosen file, or null when cancelled.
-    /// </summary>
-    Task<FileSystemPath> BrowseForOpenFileAsync(string title, FileSystemPath initialFolder = null);
+    Task<FileSystemPath> BrowseForFolderAsync(string title);
   }
 
   /// <summary>
@@ -34,17 +29,13 @@ namespace JetBrains.Application.UI.Controls.FileSystem
   /// </summary>
   public class ConsoleFileDialogs : IAsyncCommonFileDialogs, ICommonLocateFile
   {
-    public Task<FileSystemPath> BrowseForFolderAsync(string title, FileSystemPath initialFolder = null) =>
-      Task.FromResult(Ask(title + " (folder)", initialFolder));
-
-    public Task<FileSystemPath> BrowseForOpenFileAsync(string title, FileSystemPath initialFolder = null) =>
-      Task.FromResult(Ask(title + " (file)", initialFolder));
+    public Task<FileSystemPath> BrowseForFolderAsync(string title) => Task.FromResult(Ask(title + " (folder)"));
 
     public void LocateFile(FileSystemPath path) => Console.WriteLine($"[files] show {path?.FullPath} in the file manager");
 
-    private static FileSystemPath Ask(string title, FileSystemPath initialFolder)
+    private static FileSystemPath Ask(string title)
     {
-      Console.WriteLine(initialFolder == null || initialFolder.IsEmpty ? $"[dialog] {title}:" : $"[dialog] {title} [{initialFolder.FullPath}]:");
+      Console.WriteLine($"[dialog] {title}:");
       var answer = Console.ReadLine();
       if (string.IsNullOrWhiteSpace(answer))
         return null;

@@ -1,8 +1,8 @@
 // Stand-in for the application platform's internal (diagnostic) actions (the platform cannot be had
-// here): each prints the data it would dump, taken from the running process.
+// here): the internal menu only lists them, and the one the about page runs prints the memory the
+// running process holds.
 using System;
 using System.Diagnostics;
-using System.Linq;
 using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 
 namespace JetBrains.Application.Diagnostics
@@ -10,33 +10,16 @@ namespace JetBrains.Application.Diagnostics
   /// <summary>
   /// Switches the monitor that reports keyboard focus moves.
   /// </summary>
-  public class FocusMonitorAction : IExecutableAction
+  public class FocusMonitorAction : IAction
   {
-    private static bool ourIsOn;
-
-    public void Execute()
-    {
-      ourIsOn = !ourIsOn;
-      Console.WriteLine($"[internal] focus monitor {(ourIsOn ? "on" : "off")}");
-    }
   }
 
-  public class DumpComponentContainersStatisticsAction : IExecutableAction
+  public class DumpComponentContainersStatisticsAction : IAction
   {
-    public void Execute()
-    {
-      var assemblies = AppDomain.CurrentDomain.GetAssemblies();
-      Console.WriteLine($"[internal] assemblies loaded: {assemblies.Length}, types: {assemblies.Sum(a => a.GetTypes().Length)}");
-    }
   }
 
-  public class DumpStartupTasksToJsonAction : IExecutableAction
+  public class DumpStartupTasksToJsonAction : IAction
   {
-    public void Execute()
-    {
-      var process = Process.GetCurrentProcess();
-      Console.WriteLine($"[internal] {{\"startTime\":\"{process.StartTime:O}\",\"uptimeMs\":{(long) (DateTime.Now - process.StartTime).TotalMilliseconds}}}");
-    }
   }
 }
 
@@ -57,20 +40,11 @@ namespace JetBrains.UI.ActionSystem.Actions
 
 namespace JetBrains.UsageStatistics.Actions
 {
-  using JetBrains.UsageStatistics.FUS.EventLog;
-
   /// <summary>
-  /// Prints the schema of every usage-statistics group created so far: its events and their fields.
+  /// Prints the schema of the usage-statistics groups.
   /// </summary>
-  public class DumpStatisticsSchemaAction : IExecutableAction
+  public class DumpStatisticsSchemaAction : IAction
   {
-    public void Execute()
-    {
-      foreach (var group in EventLogGroup.AllGroups)
-        foreach (var e in group.Events)
-          Console.WriteLine($"[internal] {group.Id} v{group.Version}: {e.EventId}({string.Join(", ", e.FieldNames)})");
-    }
-
     /// <summary>
     /// The same action, placed in the internal actions menu.
     /// </summary>

@@ -10,17 +10,15 @@ using System.Reflection;
 namespace JetBrains.Application.BuildScript.Application
 {
   /// <summary>
-  /// The host program: its name and the folder where it keeps per-user data.
+  /// The host program: the folder where it keeps per-user data (its name is given but nothing reads it).
   /// </summary>
   public class HostInfo
   {
     public HostInfo(string hostName = "dotTrace", string localDataFolder = null)
     {
-      HostName = hostName ?? throw new ArgumentNullException(nameof(hostName));
       LocalDataFolder = localDataFolder ?? Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "ProfilerHome");
     }
 
-    public string HostName { get; }
     public string LocalDataFolder { get; }
   }
 }

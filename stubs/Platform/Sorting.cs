@@ -24,8 +24,6 @@ namespace JetBrains.Common.Util.ViewModel.Sorting
     /// The key the list is sorted by; a choice is remembered.
     /// </summary>
     IDataController<TKey> SortKey { get; }
-
-    bool IsDescending(TKey key);
   }
 
   /// <summary>
@@ -34,7 +32,7 @@ namespace JetBrains.Common.Util.ViewModel.Sorting
   /// </summary>
   public class SorterVm<TKey, TItem> : ISorter<TKey>
   {
-    private readonly List<(TKey key, Comparison<TItem> comparison, bool descending)> myKeys = new List<(TKey, Comparison<TItem>, bool)>();
+    private readonly List<(TKey key, Comparison<TItem> comparison)> myKeys = new List<(TKey, Comparison<TItem>)>();
     private readonly IProperty<string> myStoredKey;
 
     public SorterVm([NotNull] IContextBoundSettingsStoreLive settings, [NotNull] string slot)
@@ -55,11 +53,9 @@ namespace JetBrains.Common.Util.ViewModel.Sorting
     /// </summary>
     public IComparer<TItem> Comparer { get; }
 
-    public bool IsDescending(TKey key) => myKeys.Any(k => Equals(k.key, key) && k.descending);
+    public SorterVm<TKey, TItem> WithAscKey(TKey key, Comparison<TItem> comparison) => WithKey(key, comparison);
 
-    public SorterVm<TKey, TItem> WithAscKey(TKey key, Comparison<TItem> comparison) => WithKey(key, comparison, false);
-
-    public SorterVm<TKey, TItem> WithDescKey(TKey key, Comparison<TItem> comparison) => WithKey(key, comparison, true);
+    public SorterVm<TKey, TItem> WithDescKey(TKey key, Comparison<TItem> comparison) => WithKey(key, comparison);
 
     /// <summary>
     /// Selects the stored key, or the given default when none of the keys is stored.
@@ -71,9 +67,9 @@ namespace JetBrains.Common.Util.ViewModel.Sorting
       return this;
     }
 
-    private SorterVm<TKey, TItem> WithKey(TKey key, Comparison<TItem> comparison, bool descending)
+    private SorterVm<TKey, TItem> WithKey(TKey key, Comparison<TItem> comparison)
     {
-      myKeys.Add((key, comparison ?? throw new ArgumentNullException(nameof(comparison)), descending));
+      myKeys.Add((key, comparison ?? throw new ArgumentNullException(nameof(comparison))));
       return this;
     }
 

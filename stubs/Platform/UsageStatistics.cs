@@ -1,8 +1,7 @@
 // Stand-in for the platform's feature-usage statistics (the platform cannot be had here): groups of
-// events with typed fields, and a logger that records each event (group, event, value) in memory and
-// as a line appended to a log file, so a run can read what was recorded.
+// events with typed fields, and a logger that records each event (group, event, value) as a line
+// appended to a log file, so a run can read what was recorded.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using JetBrains.Application.Parts;
 
@@ -10,48 +9,43 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
 {
   public abstract class EventField<T>
   {
-    protected EventField(string name, string description)
+    protected EventField(string name)
     {
       Name = name ?? throw new ArgumentNullException(nameof(name));
-      Description = description;
     }
 
     public string Name { get; }
-    public string Description { get; }
   }
 
   public sealed class BooleanEventField : EventField<bool>
   {
-    public BooleanEventField(string name, string description) : base(name, description)
+    public BooleanEventField(string name) : base(name)
     {
     }
   }
 
   public sealed class IntEventField : EventField<int>
   {
-    public IntEventField(string name, string description) : base(name, description)
+    public IntEventField(string name) : base(name)
     {
     }
   }
 
   public static class EventFields
   {
-    public static BooleanEventField Boolean(string name, string description) => new BooleanEventField(name, description);
+    public static BooleanEventField Boolean(string name, string description) => new BooleanEventField(name);
 
-    public static IntEventField Int(string name, string description) => new IntEventField(name, description);
+    public static IntEventField Int(string name, string description) => new IntEventField(name);
   }
 
   public abstract class EventIdBase
   {
-    protected EventIdBase(string eventId, string description)
+    protected EventIdBase(string eventId)
     {
       EventId = eventId;
-      Description = description;
     }
 
     public string EventId { get; }
-    public string Description { get; }
-    public abstract IEnumerable<string> FieldNames { get; }
   }
 
   /// <summary>
@@ -62,13 +56,11 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
     private readonly EventLog.EventLogGroup myGroup;
     private readonly EventField<T> myField;
 
-    public EventId1(EventLog.EventLogGroup group, string eventId, string description, EventField<T> field) : base(eventId, description)
+    public EventId1(EventLog.EventLogGroup group, string eventId, EventField<T> field) : base(eventId)
     {
       myGroup = group;
       myField = field ?? throw new ArgumentNullException(nameof(field));
     }
-
-    public override IEnumerable<string> FieldNames => new[] { myField.Name };
 
     public void Log(T value) => myGroup.Logger.Log(myGroup, EventId, myField.Name, value);
   }
@@ -77,48 +69,23 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
 namespace JetBrains.UsageStatistics.FUS.EventLog.Fus
 {
   /// <summary>
-  /// One recorded event.
-  /// </summary>
-  public sealed record FeatureUsageEvent(DateTime Time, string GroupId, int GroupVersion, string EventId, string Field, object Value)
-  {
-    public override string ToString() => $"{Time:O}\t{GroupId}\t{GroupVersion}\t{EventId}\t{Field}={Value}";
-  }
-
-  /// <summary>
-  /// Records events in memory and appends each as a line to the log file, when there is one: the path given,
-  /// else the one in the environment variable DOTTRACE_FUS_LOG.
+  /// Appends each event as a line (time, group, version, event, field=value) to the log file.
   /// </summary>
   public class FeatureUsageLogger
   {
-    public const string LogPathVariable = "DOTTRACE_FUS_LOG";
+    private readonly object myLock = new object();
+    private readonly string myLogPath;
 
-    private readonly List<FeatureUsageEvent> myEvents = new List<FeatureUsageEvent>();
-
-    public FeatureUsageLogger(string logPath = null)
+    public FeatureUsageLogger(string logPath)
     {
-      LogPath = logPath ?? Environment.GetEnvironmentVariable(LogPathVariable);
-    }
-
-    public string LogPath { get; }
-
-    public IReadOnlyList<FeatureUsageEvent> Events
-    {
-      get
-      {
-        lock (myEvents)
-          return myEvents.ToArray();
-      }
+      myLogPath = logPath ?? throw new ArgumentNullException(nameof(logPath));
     }
 
     public void Log(EventLog.EventLogGroup group, string eventId, string field, object value)
     {
-      var e = new FeatureUsageEvent(DateTime.Now, group.Id, group.Version, eventId, field, value);
-      lock (myEvents)
-      {
-        myEvents.Add(e);
-        if (!string.IsNullOrEmpty(LogPath))
-          File.AppendAllText(LogPath, e + Environment.NewLine);
-      }
+      var line = $"{DateTime.Now:O}\t{group.Id}\t{group.Version}\t{eventId}\t{field}={value}";
+      lock (myLock)
+        File.AppendAllText(myLogPath, line + Environment.NewLine);
     }
   }
 }
@@ -129,44 +96,23 @@ namespace JetBrains.UsageStatistics.FUS.EventLog
   using JetBrains.UsageStatistics.FUS.EventLog.Fus;
 
   /// <summary>
-  /// A versioned group of events sent through one logger. Every group created is listed in AllGroups.
+  /// A versioned group of events sent through one logger.
   /// </summary>
   public class EventLogGroup
   {
-    private static readonly List<EventLogGroup> ourAllGroups = new List<EventLogGroup>();
-    private readonly List<EventIdBase> myEvents = new List<EventIdBase>();
-
     public EventLogGroup(string id, string description, int version, FeatureUsageLogger logger)
     {
       Id = id ?? throw new ArgumentNullException(nameof(id));
-      Description = description;
       Version = version;
       Logger = logger ?? throw new ArgumentNullException(nameof(logger));
-      lock (ourAllGroups)
-        ourAllGroups.Add(this);
-    }
-
-    public static IReadOnlyList<EventLogGroup> AllGroups
-    {
-      get
-      {
-        lock (ourAllGroups)
-          return ourAllGroups.ToArray();
-      }
     }
 
     public string Id { get; }
-    public string Description { get; }
     public int Version { get; }
     public FeatureUsageLogger Logger { get; }
-    public IReadOnlyList<EventIdBase> Events => myEvents;
 
-    public EventId1<T> RegisterEvent<T>(string eventId, string description, EventField<T> field)
-    {
-      var e = new EventId1<T>(this, eventId, description, field);
-      myEvents.Add(e);
-      return e;
-    }
+    public EventId1<T> RegisterEvent<T>(string eventId, string description, EventField<T> field) =>
+      new EventId1<T>(this, eventId, field);
   }
 
   /// <summary>
@@ -194,10 +140,7 @@ namespace JetBrains.UsageStatistics.FUS.Collectors
   {
     public CounterUsagesCollectorAttribute(Instantiation instantiation)
     {
-      Instantiation = instantiation;
     }
-
-    public Instantiation Instantiation { get; }
   }
 }
 

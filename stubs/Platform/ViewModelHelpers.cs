@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using System.Linq;
-using System.Windows.Input;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.Lifetimes;
 using JetBrains.UI.Icons;
@@ -13,22 +11,14 @@ using JetBrains.UI.Icons;
 namespace JetBrains.Common.Util.ViewModel.Commands
 {
   /// <summary>
-  /// A command that is always enabled and runs its action.
+  /// A command that is always enabled and runs its action: the platform's delegate command under the
+  /// helpers library's name.
   /// </summary>
-  public class DelegateCommand : ICommand
+  public class DelegateCommand : JetBrains.Application.UI.Commands.DelegateCommand
   {
-    private readonly Action myAction;
-
-    public DelegateCommand(Action action)
+    public DelegateCommand(Action action) : base(action)
     {
-      myAction = action ?? throw new ArgumentNullException(nameof(action));
     }
-
-    public bool CanExecute(object parameter) => true;
-
-    public void Execute(object parameter) => myAction();
-
-    public event EventHandler CanExecuteChanged;
   }
 
   /// <summary>

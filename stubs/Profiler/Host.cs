@@ -40,7 +40,6 @@ namespace JetBrains.Profiler.Host
   public class RuntimeInfo
   {
     public RuntimeType Type { get; set; }
-    public string Version { get; set; }
   }
 
   public class TargetProcessInfo

@@ -9,7 +9,6 @@ namespace JetBrains.Profiler.Configuration.Info
   /// </summary>
   public interface IInfo
   {
-    bool StartImmediately { get; set; }
   }
 }
 
@@ -45,7 +44,6 @@ namespace JetBrains.Profiler.Windows.Info
   /// </summary>
   public class ScopeInfo
   {
-    public List<string> Filters { get; set; } = new List<string>();
   }
 
   /// <summary>

@@ -23,19 +23,11 @@ namespace JetBrains.Application.Settings
   {
     public SettingsKeyAttribute(Type parent, Type resourceType, string descriptionResourceName)
     {
-      Parent = parent;
-      ResourceType = resourceType;
-      DescriptionResourceName = descriptionResourceName;
     }
 
-    public SettingsKeyAttribute(Type resourceType, string descriptionResourceName) : this(null, resourceType,
-      descriptionResourceName)
+    public SettingsKeyAttribute(Type resourceType, string descriptionResourceName)
     {
     }
-
-    public Type Parent { get; }
-    public Type ResourceType { get; }
-    public string DescriptionResourceName { get; }
   }
 
   /// <summary>
@@ -47,8 +39,6 @@ namespace JetBrains.Application.Settings
     public SettingsEntryAttribute(object defaultValue, Type resourceType, string descriptionResourceName)
     {
       DefaultValue = defaultValue;
-      ResourceType = resourceType;
-      DescriptionResourceName = descriptionResourceName;
     }
 
     public SettingsEntryAttribute(object defaultValue, string description) : this(defaultValue, null, description)
@@ -56,8 +46,6 @@ namespace JetBrains.Application.Settings
     }
 
     public object DefaultValue { get; }
-    public Type ResourceType { get; }
-    public string DescriptionResourceName { get; }
   }
 
   /// <summary>
@@ -75,21 +63,16 @@ namespace JetBrains.Application.Settings
     public static SettingsKey Of(Type keyType) => new SettingsKey(keyType ?? throw new ArgumentNullException(nameof(keyType)));
 
     /// <summary>
-    /// The stored path ("Key.Entry", plus any indices) of the entry the lambda reads, and its declared default.
+    /// The stored path ("Key.Entry") of the entry the lambda reads, and its declared default.
     /// </summary>
-    public string GetEntryPath(LambdaExpression entry, IDictionary<SettingsKey, object> indices, out object defaultValue)
+    public string GetEntryPath(LambdaExpression entry, out object defaultValue)
     {
       var body = entry.Body is UnaryExpression unary ? unary.Operand : entry.Body;
       if (!(body is MemberExpression member) || !(member.Member is PropertyInfo property))
         throw new ArgumentException("The lambda must read one property of " + KeyType.Name + ": " + entry, nameof(entry));
       defaultValue = property.GetCustomAttribute<SettingsEntryAttribute>(true)?.DefaultValue;
-      var path = KeyType.Name + "." + property.Name;
-      return indices == null || indices.Count == 0 ? path : path + "[" + string.Join(",", indices.Values) + "]";
+      return KeyType.Name + "." + property.Name;
     }
-
-    public override bool Equals(object obj) => obj is SettingsKey other && other.KeyType == KeyType;
-
-    public override int GetHashCode() => KeyType.GetHashCode();
   }
 
   public sealed class ContextRange
@@ -187,7 +170,8 @@ namespace JetBrains.Application.Settings
     public IProperty<TValue> GetValueProperty<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry,
       IDictionary<SettingsKey, object> indices = null)
     {
-      var path = SettingsKey.Of(typeof(TKey)).GetEntryPath(entry, indices, out var defaultValue);
+      // Every caller passes no indices, so an entry has one stored value.
+      var path = SettingsKey.Of(typeof(TKey)).GetEntryPath(entry, out var defaultValue);
       return GetProperty(path, ConvertDefault<TValue>(defaultValue));
     }
 

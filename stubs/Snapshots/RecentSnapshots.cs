@@ -62,10 +62,6 @@ namespace JetBrains.Common.SnapshotManagement
     /// </summary>
     void RefreshSnapshot(IRecentSnapshot snapshot);
 
-    /// <summary>
-    /// Deletes the snapshot's record.
-    /// </summary>
-    void Delete(IRecentSnapshot snapshot);
   }
 
   public static class RecentSnapshotEx
@@ -276,17 +272,6 @@ namespace JetBrains.Common.SnapshotManagement
 
     public void RefreshSnapshot(IRecentSnapshot snapshot) => (snapshot as LiveRecentSnapshot)?.Refresh();
 
-    public void Delete(IRecentSnapshot snapshot)
-    {
-      var file = snapshot.IndexFilePath.Value;
-      if (file.ExistsFile)
-        File.Delete(file.FullPath);
-      lock (myLoaded)
-        if (myLoaded.Remove(file, out var deleted))
-          deleted.Definition.Terminate();
-      Refresh();
-    }
-
     private static DateTime Max(DateTime a, DateTime b) => a > b ? a : b;
 
     /// <summary>
@@ -313,8 +298,11 @@ namespace JetBrains.Common.SnapshotManagement
       FileSystemEventHandler onChange = (_, __) =>
       {
         // Files may come and go while the folder is read; the next event reads it again.
-        try { Refresh(); }
-        catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { }
+        DataPipeDispatcher.Post(() =>
+        {
+          try { Refresh(); }
+          catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { }
+        });
       };
       myWatcher.Created += onChange;
       myWatcher.Deleted += onChange;

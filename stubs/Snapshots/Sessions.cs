@@ -11,7 +11,6 @@ using JetBrains.Common.SnapshotManagement.Statistics;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.Common.Util.Shell.Viewers;
 using JetBrains.DataFlow;
-using JetBrains.DotTrace.Sessions;
 using JetBrains.DotTrace.Sessions.ShellComponents.FUS;
 using JetBrains.Profiler.Configuration;
 using JetBrains.Profiler.Host;
@@ -176,7 +175,8 @@ namespace JetBrains.DotTrace.Sessions.ShellComponents.InrenalLauncher
     }
 
     /// <summary>
-    /// The task ends with the written record, or faults when the target cannot be started.
+    /// Throws when the target cannot be started; the task ends with the written record. The list refresh, the
+    /// viewer and the end of the session go to the main-thread queue.
     /// </summary>
     public Task<FileSystemPath> StartNewSession(ProfileConfiguration configuration, SnapshotOpenReason openReason)
     {
@@ -207,13 +207,16 @@ namespace JetBrains.DotTrace.Sessions.ShellComponents.InrenalLauncher
             file = folder.Combine($"{name} ({i}){SnapshotRecord.Extension}");
           record.Name = Path.GetFileNameWithoutExtension(file.FullPath);
           record.Write(file);
-          mySnapshots.Refresh();
-          myViewer.OpenInExternalViewerOrShowError(file, openReason.ToString());
+          DataPipeDispatcher.Post(() =>
+          {
+            mySnapshots.Refresh();
+            myViewer.OpenInExternalViewerOrShowError(file, openReason.ToString());
+          });
           return file;
         }
         finally
         {
-          mySessions.Remove(record);
+          DataPipeDispatcher.Post(() => mySessions.Remove(record));
         }
       });
     }

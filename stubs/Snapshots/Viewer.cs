@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using JetBrains.Application.DataContext;
 using JetBrains.Common.SnapshotManagement;
 using JetBrains.Common.Util.DataPipes;
-using JetBrains.Common.Util.Shell.Viewers;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.Windows.Info;
 using JetBrains.UI.Icons;
@@ -32,8 +31,6 @@ namespace JetBrains.Common.SnapshotManagement
   /// </summary>
   public interface IRecentSnapshotsUtils
   {
-    bool OpenSnapshot(IRecentSnapshot snapshot, string openReason);
-    void DeleteSnapshot(IRecentSnapshot snapshot);
   }
 
   public class RecentSnapshotsUtils : IRecentSnapshotsUtils
@@ -42,20 +39,6 @@ namespace JetBrains.Common.SnapshotManagement
     /// The data key under which a view tells why it opens a snapshot.
     /// </summary>
     public static readonly DataConstant<string> ArtifactOpenOriginData = new DataConstant<string>("ArtifactOpenOrigin");
-
-    private readonly OpenSnapshotUtil myViewer;
-    private readonly IRecentSnapshotsCollection mySnapshots;
-
-    public RecentSnapshotsUtils(OpenSnapshotUtil viewer, IRecentSnapshotsCollection snapshots)
-    {
-      myViewer = viewer ?? throw new ArgumentNullException(nameof(viewer));
-      mySnapshots = snapshots ?? throw new ArgumentNullException(nameof(snapshots));
-    }
-
-    public bool OpenSnapshot(IRecentSnapshot snapshot, string openReason) =>
-      myViewer.OpenInExternalViewerOrShowError(snapshot.IndexFilePath.Value, openReason);
-
-    public void DeleteSnapshot(IRecentSnapshot snapshot) => mySnapshots.Delete(snapshot);
   }
 }
 
@@ -185,8 +168,12 @@ namespace JetBrains.Common.Util.Shell.IconExtractor
         Task.Run(() =>
         {
           var file = FileSystemPath.TryParse(executable);
-          if (file.ExistsFile && lifetime.IsAlive)
-            icon.Value = new AppIconId(file);
+          if (file.ExistsFile)
+            DataPipeDispatcher.Post(() =>
+            {
+              if (lifetime.IsAlive)
+                icon.Value = new AppIconId(file);
+            });
         });
       return icon;
     }

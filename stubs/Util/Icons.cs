@@ -1,8 +1,6 @@
-// Stand-in for the platform's icon types (the platform cannot be had here): plain data holders for compiled
-// themed icons and their SVG images.
+// Stand-in for the platform's icon types (the platform cannot be had here): the types compiled themed icons
+// are declared with; nothing here draws them, so their images are not kept.
 using System;
-using System.Linq;
-using System.Reflection;
 using JetBrains.UI.Icons;
 using JetBrains.Util.Icons;
 
@@ -19,21 +17,15 @@ namespace JetBrains.UI.Icons
 namespace JetBrains.Util.Icons
 {
   /// <summary>
-  /// An image in the SVG dialect of the icon compiler, kept as markup.
+  /// An image in the SVG dialect of the icon compiler.
   /// </summary>
   public sealed class TiImage
   {
-    public TiImage(string svgMarkup)
-    {
-      SvgMarkup = svgMarkup ?? throw new ArgumentNullException(nameof(svgMarkup));
-    }
-
-    public string SvgMarkup { get; }
   }
 
   public static class TiImageConverter
   {
-    public static TiImage FromTiSvg(string svgMarkup) => new TiImage(svgMarkup);
+    public static TiImage FromTiSvg(string svgMarkup) => new TiImage();
   }
 }
 
@@ -49,30 +41,17 @@ namespace JetBrains.Application.Icons.CompiledIconsCs
   /// </summary>
   public sealed class ThemedIconThemeImage
   {
-    private readonly Func<TiImage> myLoad;
-
     public ThemedIconThemeImage(string themeName, Func<TiImage> load)
     {
-      ThemeName = themeName;
-      myLoad = load ?? throw new ArgumentNullException(nameof(load));
     }
-
-    public string ThemeName { get; }
-
-    public TiImage Load() => myLoad();
   }
 
   /// <summary>
-  /// Base of a compiled icon class. By default its images are its "Image_Theme" string constants.
+  /// Base of a compiled icon class; a class may override GetThemeImages to list its images.
   /// </summary>
   public abstract class CompiledIconCsClass
   {
-    public virtual ThemedIconThemeImage[] GetThemeImages() =>
-      GetType().GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-        .Where(field => field.IsLiteral && field.FieldType == typeof(string) && field.Name.StartsWith("Image_"))
-        .Select(field => new ThemedIconThemeImage(field.Name.Substring("Image_".Length),
-          () => TiImageConverter.FromTiSvg((string) field.GetRawConstantValue())))
-        .ToArray();
+    public virtual ThemedIconThemeImage[] GetThemeImages() => Array.Empty<ThemedIconThemeImage>();
   }
 
   /// <summary>

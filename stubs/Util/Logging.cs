@@ -1,6 +1,5 @@
 // Stand-in for the platform utility library's logging (the library cannot be had here): writes to stderr.
 using System;
-using JetBrains.Util.Logging;
 
 namespace JetBrains.Util
 {
@@ -14,8 +13,6 @@ namespace JetBrains.Util
 
   public interface ILogger
   {
-    string Category { get; }
-
     void Log(LoggingLevel level, string message, Exception exception = null);
   }
 
@@ -65,27 +62,25 @@ namespace JetBrains.Util.Logging
 {
   public static class Logger
   {
-    /// <summary>
-    /// Messages below this level are dropped; the host may lower it to see more.
-    /// </summary>
-    public static LoggingLevel MinLevel { get; set; } = LoggingLevel.Warn;
-
     public static ILogger GetLogger(string category) => new StderrLogger(category);
 
     private sealed class StderrLogger : ILogger
     {
+      private readonly string myCategory;
+
       public StderrLogger(string category)
       {
-        Category = category;
+        myCategory = category;
       }
 
-      public string Category { get; }
-
+      /// <summary>
+      /// Messages below Warn are dropped.
+      /// </summary>
       public void Log(LoggingLevel level, string message, Exception exception = null)
       {
-        if (level < MinLevel)
+        if (level < LoggingLevel.Warn)
           return;
-        Console.Error.WriteLine($"[{level}] {Category}: {message}");
+        Console.Error.WriteLine($"[{level}] {myCategory}: {message}");
         if (exception != null && level >= LoggingLevel.Error)
           Console.Error.WriteLine(exception);
       }

@@ -13,8 +13,7 @@ namespace JetBrains.HabitatDetector
   {
     Windows,
     Linux,
-    MacOsX,
-    FreeBSD
+    MacOsX
   }
 }
 
@@ -28,7 +27,6 @@ namespace JetBrains.Util
     public static JetPlatform RuntimePlatform { get; } =
       OperatingSystem.IsWindows() ? JetPlatform.Windows
       : OperatingSystem.IsMacOS() ? JetPlatform.MacOsX
-      : OperatingSystem.IsFreeBSD() ? JetPlatform.FreeBSD
       : JetPlatform.Linux;
 
     public static bool IsRunningUnderWindows => RuntimePlatform == JetPlatform.Windows;
@@ -41,13 +39,6 @@ namespace JetBrains.Util
 
   public class JetHashSet<T> : HashSet<T>
   {
-    public JetHashSet()
-    {
-    }
-
-    public JetHashSet(IEnumerable<T> items, IEqualityComparer<T> comparer = null) : base(items, comparer)
-    {
-    }
   }
 
   public static class DictionaryEx
@@ -157,7 +148,6 @@ namespace JetBrains.Common.Util.Interop
     {
       JetPlatform.Windows => "Windows",
       JetPlatform.MacOsX => "macOS",
-      JetPlatform.FreeBSD => "FreeBSD",
       _ => "Linux"
     };
   }

@@ -9,7 +9,6 @@ using JetBrains.dotTrace.Home.Presentation.ViewModels;
 using JetBrains.HabitatDetector;
 using JetBrains.Profiler.Home.Presentation.Models;
 using JetBrains.Profiler.Windows.Profiler.FUS;
-using JetBrains.UsageStatistics.FUS.EventLog.Fus;
 using JetBrains.Util;
 using Xunit;
 
@@ -82,17 +81,17 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     {
       using var home = new Home();
       var page = Page(home);
-      var logger = home.Get<FeatureUsageLogger>();
-      Assert.Empty(logger.Events);
+      var log = Path.Combine(home.Folder, "usage.log");
+      Assert.False(File.Exists(log));
       page.CleanupSettings.IsAutoCleanupByDateEnabled.Value = true;
       page.CleanupSettings.CleanupByDateThreshold.Value = 12;
+      // Each line is: time, group, group version, event, field=value.
       Assert.Equal(new[]
         {
-          "dotnet.profiler.home.dottrace/SetAutoDeleteSnapshotByTimeChanged/value=True",
-          "dotnet.profiler.home.dottrace/SetAutoDeleteSnapshotTimeChanged/daysCount=12"
+          "dotnet.profiler.home.dottrace/1/SetAutoDeleteSnapshotByTimeChanged/value=True",
+          "dotnet.profiler.home.dottrace/1/SetAutoDeleteSnapshotTimeChanged/daysCount=12"
         },
-        logger.Events.Select(e => $"{e.GroupId}/{e.EventId}/{e.Field}={e.Value}"));
-      Assert.Equal(2, File.ReadAllLines(Path.Combine(home.Folder, "usage.log")).Length);
+        File.ReadAllLines(log).Select(line => string.Join("/", line.Split('\t').Skip(1))));
     }
 
     [Fact]

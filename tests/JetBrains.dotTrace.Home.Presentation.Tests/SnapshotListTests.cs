@@ -113,9 +113,12 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
         File.Delete(file.FullPath);
       menu.SelectedMenuItemIndex.Value = 1;
       DataPipeDispatcher.Pump();
-      // The folder watcher may be passing the same change along on its own thread.
+      // The folder watcher's refresh may still be on its way to the main-thread queue.
       for (var i = 0; i < 200 && delete && validation.ShowAnalyzeButton.Value; i++)
+      {
         Thread.Sleep(10);
+        DataPipeDispatcher.Pump();
+      }
       var error = $"The snapshot file '{file.FullPath}' does not exist.";
       var errors = delete ? new[] { error } : new string[0];
       Assert.Equal(errors, validation.ValidationController.Errors.Value);

@@ -38,7 +38,10 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
       Assert.Equal(EntryPoint.DotTraceGeneral, holder.GetEntryPoint());
       var watch = Stopwatch.StartNew();
       while (session.IsActive.Value && watch.Elapsed < TimeSpan.FromSeconds(20))
+      {
         Thread.Sleep(50);
+        DataPipeDispatcher.Pump();
+      }
       DataPipeDispatcher.Pump();
       Assert.Equal(ProfileType.Sampling, Assert.Single(home.Get<DotTraceSnapshotListModel>().Models.Value).ProfilingType);
     }
