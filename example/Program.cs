@@ -45,14 +45,7 @@ namespace Example
       using var lifetimeDefinition = new LifetimeDefinition();
       var lifetime = lifetimeDefinition.Lifetime;
 
-      // The host's registrations, then the module's, in the order a host makes them.
-      var builder = new Builder(lifetime);
-      builder.RegisterHost(lifetime, FileSystemPath.Parse(folder), typeof(ScopeRegistry).Assembly);
-      builder.RegisterEntryPointDescriptors();
-      builder.RegisterEntryPoints(lifetime);
-      builder.RegisterUsageStatistics(lifetime, HomeHost.AllZones);
-      builder.RegisterHomeEntities(lifetime);
-      builder.RegisterModuleServices(lifetime);
+      var builder = CreateBuilder(lifetime, folder);
 
       // What a host builds at start.
       ourRoots["header"] = Constant(builder.Build<IStartProfilingHeaderVm>());
@@ -98,6 +91,21 @@ namespace Example
         DataPipeDispatcher.Pump();
       }
       return 0;
+    }
+
+    /// <summary>
+    /// The host's registrations, then the module's, in the order a host makes them.
+    /// </summary>
+    public static Builder CreateBuilder(Lifetime lifetime, string folder)
+    {
+      var builder = new Builder(lifetime);
+      builder.RegisterHost(lifetime, FileSystemPath.Parse(folder), typeof(ScopeRegistry).Assembly);
+      builder.RegisterEntryPointDescriptors();
+      builder.RegisterEntryPoints(lifetime);
+      builder.RegisterUsageStatistics(lifetime, HomeHost.AllZones);
+      builder.RegisterHomeEntities(lifetime);
+      builder.RegisterModuleServices(lifetime);
+      return builder;
     }
 
     private static IDataProvider<SnapshotFilter> LiteFilter { get; } = DataProviders.Create<SnapshotFilter>(null);

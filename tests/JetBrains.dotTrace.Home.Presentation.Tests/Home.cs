@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using BeatyBit.Armature.Core;
-using JetBrains.dotTrace.Home.Presentation.Scoping;
 using JetBrains.Lifetimes;
-using JetBrains.Profiler.Home.Presentation.Assembler;
-using JetBrains.Util;
 
 // The data pipes share one main-thread queue, so the tests run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -12,7 +9,8 @@ using JetBrains.Util;
 namespace JetBrains.dotTrace.Home.Presentation.Tests
 {
   /// <summary>
-  /// The home screen as a host builds it: host stand-ins, then the module's registrations, over a fresh data folder.
+  /// The home screen as the example host builds it (host stand-ins, then the module's registrations), over a fresh
+  /// data folder.
   /// </summary>
   public sealed class Home : IDisposable
   {
@@ -21,14 +19,7 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     public Home(string folder = null)
     {
       Folder = folder ?? Path.Combine(Path.GetTempPath(), "home-tests-" + Guid.NewGuid().ToString("N"));
-      Builder = new Builder(myLifetime.Lifetime);
-      var lifetime = myLifetime.Lifetime;
-      Builder.RegisterHost(lifetime, FileSystemPath.Parse(Folder), typeof(ScopeRegistry).Assembly);
-      Builder.RegisterEntryPointDescriptors();
-      Builder.RegisterEntryPoints(lifetime);
-      Builder.RegisterUsageStatistics(lifetime, HomeHost.AllZones);
-      Builder.RegisterHomeEntities(lifetime);
-      Builder.RegisterModuleServices(lifetime);
+      Builder = Example.Program.CreateBuilder(myLifetime.Lifetime, Folder);
     }
 
     public string Folder { get; }
