@@ -25,7 +25,7 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
       using var home = new Home();
       var windows = OperatingSystem.IsWindows();
       var template = new StandaloneProfilingTemplate
-        { ExecutablePath = windows ? "cmd.exe" : "/bin/sh", Arguments = windows ? "/c ping -n 2 127.0.0.1" : "-c \"sleep 1\"" };
+        { ExecutablePath = windows ? "powershell.exe" : "/bin/sh", Arguments = windows ? "-NoProfile -Command Start-Sleep 1" : "-c \"sleep 1\"" };
       var screen = Profile.Screen(home, template);
       var types = Profile.Types(screen);
       types.SelectedProfilingType.Value = types.ProfilingTypes.ElementAt(1);
