@@ -17,11 +17,9 @@ namespace BeatyBit.Armature.Core
     public UnitId(object kind, object tag)
     {
       Kind = kind;
-      Tag = tag;
     }
 
     public object Kind { get; }
-    public object Tag { get; }
   }
 
   public readonly struct BuildResult

@@ -89,7 +89,5 @@ namespace JetBrains.Lifetimes
     public bool IsAlive => Definition.IsAlive;
 
     public void OnTermination(Action action) => Definition.OnTermination(action);
-
-    public LifetimeDefinition NestedLifetime() => new LifetimeDefinition(this);
   }
 }

@@ -14,11 +14,6 @@ namespace JetBrains.Profiler.Home.Presentation.Models
 {
   public interface IProfilingOptionsModel
   {
-    /// <summary>
-    /// Name of the child process to profile; null means the started process itself.
-    /// </summary>
-    IList<string> ProcessFilters { get; }
-    IDataController<bool> IsProcessFiltersEnabled { get; }
     IDataController<ControlKind> ProfilingControlMode { get; }
   }
 
@@ -35,6 +30,9 @@ namespace JetBrains.Profiler.Home.Presentation.Models
       if (profileTarget == null) throw new ArgumentNullException(nameof(profileTarget));
     }
 
+    /// <summary>
+    /// Name of the child process to profile; null means the started process itself.
+    /// </summary>
     public IDataController<string> SelectedProcessFilter { get; } = DataProviders.Create<string>(null);
     public IList<string> ProcessFilters { get; } = new List<string>();
     public IDataController<bool> IsProcessFiltersEnabled { get; } = DataProviders.Create(false);
@@ -46,7 +44,6 @@ namespace JetBrains.Profiler.Home.Presentation.Models
   /// </summary>
   public interface IProfilingUiState
   {
-    IDataController<string> SelectedProcessFilter { get; }
     IDataController<ControlKind> SelectedControlKind { get; }
   }
 

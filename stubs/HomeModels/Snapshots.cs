@@ -21,7 +21,6 @@ namespace JetBrains.Profiler.Home.Presentation.Models
   /// </summary>
   public interface ISnapshotModel
   {
-    string Id { get; }
   }
 
   /// <summary>

@@ -10,11 +10,6 @@ namespace JetBrains.Profiler.Home.Presentation.Models
   public interface IProfilingTemplate : IProfileTarget
   {
     Guid Id { get; }
-
-    /// <summary>
-    /// The kind of target, the same for every template of one class.
-    /// </summary>
-    string Kind { get; }
   }
 }
 
@@ -31,6 +26,10 @@ namespace JetBrains.Profiler.Home.Presentation.Models.ProfilingTemplates
     }
 
     public Guid Id { get; set; } = Guid.NewGuid();
+
+    /// <summary>
+    /// The kind of target, the same for every template of one class.
+    /// </summary>
     public string Kind { get; }
     public string ExecutablePath { get; set; }
     public string Arguments { get; set; }

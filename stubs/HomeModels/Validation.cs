@@ -11,11 +11,6 @@ namespace JetBrains.Profiler.Home.Presentation.Validation
   public interface IValidationController
   {
     /// <summary>
-    /// Fired at the start of each Validate, so rules can refresh what they check.
-    /// </summary>
-    IDataSignal ValidateSignal { get; }
-
-    /// <summary>
     /// Messages of the rules that currently fail.
     /// </summary>
     IDataProvider<IReadOnlyList<string>> Errors { get; }
@@ -44,6 +39,9 @@ namespace JetBrains.Profiler.Home.Presentation.Validation
       myLifetime = lifetime;
     }
 
+    /// <summary>
+    /// Fired at the start of each Validate, so rules can refresh what they check.
+    /// </summary>
     public IDataSignal ValidateSignal { get; } = DataProviders.CreateSignal();
 
     public IDataProvider<IReadOnlyList<string>> Errors => myErrors;

@@ -136,6 +136,5 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels.Interfaces
   /// </summary>
   public interface ITutorialItemTopic
   {
-    string Title { get; }
   }
 }

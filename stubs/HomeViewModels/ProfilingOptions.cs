@@ -29,9 +29,8 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
     {
       if (model == null) throw new ArgumentNullException(nameof(model));
       if (uiState == null) throw new ArgumentNullException(nameof(uiState));
-      Lifetime = lifetime;
-      DialogService = dialogService ?? throw new ArgumentNullException(nameof(dialogService));
-      Host = host ?? throw new ArgumentNullException(nameof(host));
+      if (dialogService == null) throw new ArgumentNullException(nameof(dialogService));
+      if (host == null) throw new ArgumentNullException(nameof(host));
 
       // The control kind starts from the remembered one and is remembered on change.
       var controlKind = model.ProfilingControlMode.InjectUiState(uiState.SelectedControlKind, lifetime);
@@ -40,10 +39,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
       IsManualMode = controlKind.Transform(kind => kind != ControlKind.Manual)
         .PublishWriteable(isManual => controlKind.Value = isManual ? default(ControlKind) : ControlKind.Manual);
     }
-
-    protected Lifetime Lifetime { get; }
-    protected IDialogService DialogService { get; }
-    protected IDataProvider<IHost> Host { get; }
 
     public IWriteableDataNotifier<bool> IsApiMode { get; }
     public IWriteableDataNotifier<bool> IsManualMode { get; }
@@ -54,22 +49,15 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
   /// </summary>
   public class ValidationVm : IViewModel
   {
-    private readonly IValidationController myController;
-
     public ValidationVm(IValidationController validationController)
     {
-      myController = validationController ?? throw new ArgumentNullException(nameof(validationController));
-      Messages = myController.Errors.Publish();
-      HasErrors = myController.Errors.Transform(errors => errors != null && errors.Count > 0).Publish();
+      if (validationController == null) throw new ArgumentNullException(nameof(validationController));
+      Messages = validationController.Errors.Publish();
+      HasErrors = validationController.Errors.Transform(errors => errors != null && errors.Count > 0).Publish();
     }
 
     public IDataNotifier<IReadOnlyList<string>> Messages { get; }
     public IDataNotifier<bool> HasErrors { get; }
-
-    /// <summary>
-    /// Runs every rule now; false when any fails.
-    /// </summary>
-    public bool Validate() => myController.Validate();
   }
 
   /// <summary>

@@ -34,12 +34,10 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
   /// </summary>
   public class SnapshotSelectionVm<TModel> : IObservableSelectionVm<TModel, ISnapshotVm<TModel>, string>
   {
-    private readonly IDataProvider<IReadOnlyList<ISnapshotVm<TModel>>> myRows;
     private readonly IDataController<ISnapshotVm<TModel>> mySelectedItem = DataProviders.Create<ISnapshotVm<TModel>>();
 
     public SnapshotSelectionVm(Lifetime lifetime, IDataProvider<IReadOnlyList<ISnapshotVm<TModel>>> rows)
     {
-      myRows = rows;
       SelectedItem = mySelectedItem.Publish();
       Items.CollectionChanged += (_, _) => mySelectedItem.Value = Items.FirstOrDefault();
       rows.Subscribe(lifetime, list =>
@@ -52,8 +50,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
     public ListEvents<ISnapshotVm<TModel>> Items { get; } = new ListEvents<ISnapshotVm<TModel>>();
     public ObservableCollection<ISnapshotVm<TModel>> SelectedItems => Items;
     public IDataNotifier<ISnapshotVm<TModel>> SelectedItem { get; }
-    public IReadOnlyList<string> SelectedKeys => Items.Select(item => item.Id).ToList();
-
   }
 
   /// <summary>
@@ -62,7 +58,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
   public interface ISnapshotVm<out TModel>
   {
     TModel Model { get; }
-    string Id { get; }
     IDataNotifier<string> Name { get; }
     DateTime CreationDate { get; }
     IDataNotifier<DateTime> LastAccessDate { get; }
@@ -82,7 +77,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
     }
 
     public TModel Model { get; }
-    public string Id => Model.Id;
     public IDataNotifier<string> Name { get; }
     public DateTime CreationDate => Model.CreationDate;
     public IDataNotifier<DateTime> LastAccessDate { get; }
@@ -114,8 +108,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
       if (menuVm == null) throw new ArgumentNullException(nameof(menuVm));
       myLifetime = lifetime;
       myValidationFactory = validationFactory ?? throw new ArgumentNullException(nameof(validationFactory));
-      Logger = logger;
-      DialogService = dialogService;
 
       FilterString = myFilter.PublishWriteable();
       var rows = model.Snapshots.Combine(myFilter, myOrderVersion, (snapshots, _, _) => BuildRows(snapshots));
@@ -146,9 +138,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
           locateFileService?.LocateFile(SelectedSnapshot.Value.Model.IndexFile);
       });
     }
-
-    protected ILogger Logger { get; }
-    protected IDialogService DialogService { get; }
 
     public IWriteableDataNotifier<string> FilterString { get; }
     public IDataNotifier<IReadOnlyList<ISnapshotVm<TModel>>> Snapshots { get; }

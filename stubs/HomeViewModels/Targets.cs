@@ -78,7 +78,6 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
   /// </summary>
   public class RunningProcessesListVm : IViewModel
   {
-    private readonly ProfileTargetSelector mySelector;
     private readonly IDataController<IReadOnlyList<RunningProcessTarget>> myAll =
       DataProviders.Create<IReadOnlyList<RunningProcessTarget>>(new RunningProcessTarget[0]);
     private readonly IDataController<bool> myShowNative = DataProviders.Create(false);
@@ -86,7 +85,7 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
     public RunningProcessesListVm(ProfileTargetSelector selector, ISupportedRuntimes supportedRuntimes,
       IRunningProcessesModeController modeController, IRunningProcessCommand runningProcessCommand)
     {
-      mySelector = selector ?? throw new ArgumentNullException(nameof(selector));
+      if (selector == null) throw new ArgumentNullException(nameof(selector));
       if (supportedRuntimes == null) throw new ArgumentNullException(nameof(supportedRuntimes));
       if (modeController == null) throw new ArgumentNullException(nameof(modeController));
       if (runningProcessCommand == null) throw new ArgumentNullException(nameof(runningProcessCommand));

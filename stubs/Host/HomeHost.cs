@@ -100,7 +100,7 @@ namespace JetBrains.Profiler.Home.Presentation.Assembler
     {
       dataFolder.CreateDirectory();
       builder.Treat<ISettingsStore>().AsInstance(new SettingsStore(dataFolder));
-      builder.Treat<HostInfo>().AsInstance(new HostInfo("dotTrace", dataFolder.FullPath));
+      builder.Treat<HostInfo>().AsInstance(new HostInfo(dataFolder.FullPath));
       builder.Treat<ISettingsFactory>().AsCreated<SettingsFactory>().AsSingleton(lifetime);
       builder.Treat<DotTraceProfilerProductSettings>().AsIs().AsSingleton(lifetime);
       builder.Treat<ProfilerProductSettings>().As<DotTraceProfilerProductSettings>();

@@ -24,9 +24,6 @@ namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu
   [Flags]
   public enum ActionGroupInsertStyles
   {
-    None = 0,
-    Embedded = 1,
-    Separated = 2,
     Submenu = 4
   }
 

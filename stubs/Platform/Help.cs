@@ -16,7 +16,7 @@ namespace JetBrains.Application.Help
 
     public string Topic { get; }
 
-    public static readonly HelpId RunningAndConfiguringDotTrace = new HelpId("Running_and_Configuring_dotTrace");
+    public static readonly HelpId RunningAndConfiguringDotTrace = new HelpId(nameof(RunningAndConfiguringDotTrace));
 
     public override string ToString() => Topic;
   }
@@ -26,17 +26,17 @@ namespace JetBrains.Application.Help
   /// </summary>
   public static class DotTraceHelpId
   {
-    public static readonly HelpId GetStartedWithProfiling = new HelpId("Get_Started_with_Performance_Viewer");
-    public static readonly HelpId GetStartedWithTimelineProfiling = new HelpId("Get_Started_with_Timeline_Viewer");
-    public static readonly HelpId HowToInstallAndRunStandalone = new HelpId("Profiling_Guidelines__Starting_a_Profiling_Session");
-    public static readonly HelpId ProfiledAppStandAlone = new HelpId("Profile_Standalone_Application");
-    public static readonly HelpId ProfiledAppRunningProcess = new HelpId("Profile_Running_Process");
-    public static readonly HelpId ProfiledAppWeb = new HelpId("Profile_ASP_Web_Site");
-    public static readonly HelpId ProfiledAppWcf = new HelpId("Profile_WCF_Service");
-    public static readonly HelpId ProfiledAppWindowsService = new HelpId("Profile_Windows_Service");
-    public static readonly HelpId ProfiledAppUnitTests = new HelpId("Profiling_Guidelines__Profiling_Unit_Tests");
-    public static readonly HelpId ProfiledAppMethodInvocation = new HelpId("Profile_Static_Method");
-    public static readonly HelpId ProfilingApiProfiler = new HelpId("Profiling_Guidelines__Advanced_Profiling_Using_dotTrace_API");
+    public static readonly HelpId GetStartedWithProfiling = new HelpId(nameof(GetStartedWithProfiling));
+    public static readonly HelpId GetStartedWithTimelineProfiling = new HelpId(nameof(GetStartedWithTimelineProfiling));
+    public static readonly HelpId HowToInstallAndRunStandalone = new HelpId(nameof(HowToInstallAndRunStandalone));
+    public static readonly HelpId ProfiledAppStandAlone = new HelpId(nameof(ProfiledAppStandAlone));
+    public static readonly HelpId ProfiledAppRunningProcess = new HelpId(nameof(ProfiledAppRunningProcess));
+    public static readonly HelpId ProfiledAppWeb = new HelpId(nameof(ProfiledAppWeb));
+    public static readonly HelpId ProfiledAppWcf = new HelpId(nameof(ProfiledAppWcf));
+    public static readonly HelpId ProfiledAppWindowsService = new HelpId(nameof(ProfiledAppWindowsService));
+    public static readonly HelpId ProfiledAppUnitTests = new HelpId(nameof(ProfiledAppUnitTests));
+    public static readonly HelpId ProfiledAppMethodInvocation = new HelpId(nameof(ProfiledAppMethodInvocation));
+    public static readonly HelpId ProfilingApiProfiler = new HelpId(nameof(ProfilingApiProfiler));
   }
 }
 

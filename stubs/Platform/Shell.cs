@@ -10,11 +10,11 @@ using System.Reflection;
 namespace JetBrains.Application.BuildScript.Application
 {
   /// <summary>
-  /// The host program: the folder where it keeps per-user data (its name is given but nothing reads it).
+  /// The host program: the folder where it keeps per-user data.
   /// </summary>
   public class HostInfo
   {
-    public HostInfo(string hostName = "dotTrace", string localDataFolder = null)
+    public HostInfo(string localDataFolder = null)
     {
       LocalDataFolder = localDataFolder ?? Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "ProfilerHome");
     }
@@ -69,7 +69,7 @@ namespace JetBrains.Application.JetBrainsShared
 
   public class WindowBranding : IWindowBranding
   {
-    public WindowBranding(string productName = "dotTrace")
+    public WindowBranding(string productName = "Profiler")
     {
       ProductName = productName;
       Version = (Assembly.GetEntryAssembly() ?? typeof(WindowBranding).Assembly).GetName().Version?.ToString() ?? "";

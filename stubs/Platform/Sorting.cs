@@ -18,8 +18,6 @@ namespace JetBrains.Common.Util.ViewModel.Sorting
 {
   public interface ISorter<TKey>
   {
-    IReadOnlyList<TKey> Keys { get; }
-
     /// <summary>
     /// The key the list is sorted by; a choice is remembered.
     /// </summary>

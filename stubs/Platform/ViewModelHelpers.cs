@@ -1,10 +1,8 @@
 // Stand-in for the shared view-model helpers library (it cannot be had here): commands, selection,
 // view-model factories and the human-readable cells of lists (dates, durations, sizes, icons).
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using JetBrains.Common.Util.DataPipes;
 using JetBrains.Lifetimes;
 using JetBrains.UI.Icons;
 
@@ -27,8 +25,6 @@ namespace JetBrains.Common.Util.ViewModel.Commands
   public interface IObservableSelectionVm<TModel, TVm, TKey>
   {
     ObservableCollection<TVm> SelectedItems { get; }
-    IDataNotifier<TVm> SelectedItem { get; }
-    IReadOnlyList<TKey> SelectedKeys { get; }
   }
 }
 

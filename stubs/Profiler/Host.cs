@@ -6,25 +6,21 @@ using JetBrains.Profiler.Windows.Info;
 namespace JetBrains.Profiler.Host
 {
   /// <summary>
-  /// A machine that runs profiling sessions, with its components looked up by type.
+  /// A machine that runs profiling sessions.
   /// </summary>
   public interface IHost
   {
     string Name { get; }
-    T GetComponent<T>() where T : class;
   }
 
   /// <summary>
-  /// This machine; its one component is its symbol search policy.
+  /// This machine.
   /// </summary>
   public class LocalHost : IHost
   {
     public const string LocalName = "Local";
-    private readonly SymbolSearchInfo mySymbolSearch = new SymbolSearchInfo();
 
     public string Name => LocalName;
-
-    public T GetComponent<T>() where T : class => mySymbolSearch as T;
   }
 
   public enum RuntimeType

@@ -51,8 +51,6 @@ namespace JetBrains.Profiler.Windows.Info
   /// </summary>
   public class SymbolSearchInfo
   {
-    public List<string> SearchPaths { get; set; } = new List<string>();
-    public bool UseSymbolServers { get; set; }
   }
 
   public class InjectInfo

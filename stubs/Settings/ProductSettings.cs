@@ -36,7 +36,7 @@ namespace JetBrains.DotTrace.Features.ShellComponents.BothSides.Settings
     }
   }
 
-  [SettingsKey(typeof(JetBrains.Util.Special.Missing), null, "dotTrace options")]
+  [SettingsKey(typeof(JetBrains.Util.Special.Missing), null, "Profiler options")]
   public class DotTraceOptions
   {
     [SettingsEntry(false, "Open snapshots in the cross-platform viewer")]

@@ -83,7 +83,6 @@ namespace JetBrains.Common.SnapshotManagement
     public DateTime LastAccessDate { get; set; }
     public bool IsFavorite { get; set; }
     public bool IsTemporary { get; set; }
-    public int? ExitCode { get; set; }
     public string EntryPoint { get; set; }
     public string Template { get; set; }
     public string Configuration { get; set; }

@@ -20,7 +20,7 @@ using JetBrains.Util;
 namespace JetBrains.Profiler.ProfilingSessions.Sessions
 {
   /// <summary>
-  /// The dotTrace version that wrote a session.
+  /// The profiler version that wrote a session.
   /// </summary>
   public enum ApplicationKind
   {
@@ -197,7 +197,6 @@ namespace JetBrains.DotTrace.Sessions.ShellComponents.InrenalLauncher
           await process.WaitForExitAsync();
           record.StartTimeUtc = start;
           record.EndTimeUtc = record.LastAccessDate = DateTime.UtcNow;
-          record.ExitCode = configuration.Target is IAttachProfileTarget ? (int?) null : process.ExitCode;
           var folder = mySettings.SnapshotsStoragePath.Value;
           folder.CreateDirectory();
           // Named after the target and the start time; a number is added when that name is taken.

@@ -97,7 +97,7 @@ namespace JetBrains.DotTrace.Features.Util
   {
     public static readonly SnapshotFileType[] SnapshotFileTypeFilters =
     {
-      new SnapshotFileType("dotTrace Snapshots", SnapshotRecord.Extension),
+      new SnapshotFileType("Snapshots", SnapshotRecord.Extension),
       new SnapshotFileType("All Files", "*")
     };
   }

@@ -54,7 +54,7 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
       var item = (OpenSnapshotVm) home.Get<MenuModel>().MenuItems[5];
       item.Command.Execute(null);
       Assert.Equal(string.Format(expected, path), viewer.ToString().Trim());
-      Assert.Equal(new[] { "dotTrace Snapshots *.dtp", "All Files *" },
+      Assert.Equal(new[] { "Snapshots *.dtp", "All Files *" },
         dialog.Options.Filters.Select(f => f.Name + " " + string.Join(";", f.Extensions)));
     }
   }

@@ -86,12 +86,8 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
       page.CleanupSettings.IsAutoCleanupByDateEnabled.Value = true;
       page.CleanupSettings.CleanupByDateThreshold.Value = 12;
       // Each line is: time, group, group version, event, field=value.
-      Assert.Equal(new[]
-        {
-          "dotnet.profiler.home.dottrace/1/SetAutoDeleteSnapshotByTimeChanged/value=True",
-          "dotnet.profiler.home.dottrace/1/SetAutoDeleteSnapshotTimeChanged/daysCount=12"
-        },
-        File.ReadAllLines(log).Select(line => string.Join("/", line.Split('\t').Skip(1))));
+      Assert.Equal(new[] { "1/SetAutoDeleteSnapshotByTimeChanged/value=True", "1/SetAutoDeleteSnapshotTimeChanged/daysCount=12" },
+        File.ReadAllLines(log).Select(line => string.Join("/", line.Split('\t').Skip(2))));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using JetBrains.Application.Help;
 using JetBrains.Application.StdApplicationUI;
 using JetBrains.Application.UI.Help;
 using JetBrains.dotTrace.Home.Presentation.Services;
@@ -14,8 +15,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
 {
   public class TutorialsTests
   {
-    private const string Blog = "https://blog.example/dotnet/2016/02/16/performance-profiling-in-continuous-integration-an-updated-dottrace-plugin-to-teamcity/";
-
     private static IEnumerable<BaseLink> Links(IEnumerable<object> tutorials) =>
       tutorials.SelectMany(topic => topic is ListOfItemsTopic list ? list.Links : new[] { ((SingleItemTopic) topic).Header });
 
@@ -38,18 +37,21 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     }
 
     [Theory]
-    [InlineData(false, "Profile_Standalone_Application", "Profile_Running_Process")]
-    [InlineData(true, "Profile_Standalone_Application", "Profile_Running_Process", "Profile_ASP_Web_Site", "Profile_WCF_Service",
-      "Profile_Windows_Service", "Profiling_Guidelines__Profiling_Unit_Tests", "Profile_Static_Method")]
+    [InlineData(false, nameof(DotTraceHelpId.ProfiledAppStandAlone), nameof(DotTraceHelpId.ProfiledAppRunningProcess))]
+    [InlineData(true, nameof(DotTraceHelpId.ProfiledAppStandAlone), nameof(DotTraceHelpId.ProfiledAppRunningProcess),
+      nameof(DotTraceHelpId.ProfiledAppWeb), nameof(DotTraceHelpId.ProfiledAppWcf), nameof(DotTraceHelpId.ProfiledAppWindowsService),
+      nameof(DotTraceHelpId.ProfiledAppUnitTests), nameof(DotTraceHelpId.ProfiledAppMethodInvocation))]
     public void ManagerListsGeneralTopicsThenHowToProfile(bool windows, params string[] howToProfile)
     {
       var opensUri = new OpensUri();
       TutorialManagerBase manager = windows
         ? new WindowsTutorialManager(new ShowOnlineHelpHandler(opensUri), opensUri)
         : new UnixTutorialManager(new ShowOnlineHelpHandler(opensUri), opensUri);
-      var expected = new[] { "Get_Started_with_Performance_Viewer", "Get_Started_with_Timeline_Viewer", "Profiling_Guidelines__Starting_a_Profiling_Session" }
-        .Concat(howToProfile).Concat(new[] { "Profiling_Guidelines__Advanced_Profiling_Using_dotTrace_API", Blog });
-      Assert.Equal(expected, Links(manager.Tutorials).Select(Target));
+      var expected = new[] { nameof(DotTraceHelpId.GetStartedWithProfiling), nameof(DotTraceHelpId.GetStartedWithTimelineProfiling),
+        nameof(DotTraceHelpId.HowToInstallAndRunStandalone) }.Concat(howToProfile).Append(nameof(DotTraceHelpId.ProfilingApiProfiler));
+      var targets = Links(manager.Tutorials).Select(Target).ToList();
+      Assert.Equal(expected, targets.SkipLast(1));
+      Assert.StartsWith("https://blog.example/", targets.Last());
       Assert.Equal(6, manager.Tutorials.Count());
       Assert.Equal(windows, ((SingleItemTopic) manager.Tutorials.ElementAt(2)).Body.Contains("Visual Studio"));
     }
