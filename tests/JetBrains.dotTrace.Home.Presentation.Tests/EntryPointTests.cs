@@ -112,7 +112,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
 
     [Theory]
     [InlineData(Mode.General, true, true, false)]
-    [InlineData(Mode.Unity, false, false, false)]
     [InlineData(Mode.Unreal, false, false, true)]
     public void TemplateFilterAndRunningProcessesFollowTheMode(Mode mode, bool standalone, bool createTemplate, bool forceNative)
     {

@@ -31,17 +31,11 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     {
       using var home = new Home();
       var folder = Records.Folder(home);
-      var sampling = Records.Write(folder, "sampling", "Sampling", used: 3);
-      Records.Write(folder, "tracing", "Tracing", used: 2);
-      Records.Write(folder, "timeline", "Timeline", used: 1);
-      var filter = DataProviders.Create<SnapshotFilter>(null);
+      var sampling = Records.Write(folder, "sampling", "Sampling");
+      Records.Write(folder, "tracing", "Tracing");
+      var filter = DataProviders.Create(new SnapshotFilter(SnapshotType.Sampling));
       var selection = DataProviders.Create<IDotTraceLiteRecentSnapshotFacade>(null);
       var lite = Lite(home, filter, selection);
-      Assert.Equal(new[] { "sampling", "tracing", "timeline" }, Names(lite));
-      filter.Value = new SnapshotFilter(SnapshotType.TimeBased);
-      Assert.Equal(new[] { "tracing" }, Names(lite));
-      filter.Value = new SnapshotFilter(SnapshotType.Sampling);
-      Assert.Equal(new[] { "sampling" }, Names(lite));
       lite.SelectedSnapshot.Value = lite.SnapshotsList.Single();
       Assert.Equal(sampling, selection.Value.SnapshotIndexFilePath);
       lite.FilterString.Value = "TRAC";

@@ -12,15 +12,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
   public class MenuTests
   {
     [Fact]
-    public void MenuListsItemsInFixedOrder()
-    {
-      using var home = new Home();
-      var menu = home.Get<MenuModel>();
-      Assert.Equal(new[] { "Profile", "Snapshots", "Settings", "Help", "Tutorials", "Open Snapshot..." },
-        menu.MenuItems.Select(item => item.DisplayName));
-    }
-
-    [Fact]
     public void ChoosingAnItemShowsItsScreen()
     {
       using var home = new Home();

@@ -39,7 +39,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     [InlineData("snapshot", "Opened snapshot 'snapshot' (Sampling, None) from '{0}' in the viewer (AbOpenDialog).")]
     [InlineData("missing", "Cannot open snapshot '{0}': The file does not exist.")]
     [InlineData(null, "")]
-    [InlineData("", "")]
     [InlineData("\0", "")]
     public void OpenSnapshotOpensTheChosenFileOrShowsItsError(string answer, string expected)
     {

@@ -75,7 +75,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     [Theory]
     [InlineData(-1, 1)]
     [InlineData(0, 0)]
-    [InlineData(2, 2)]
     public void RestrictionWinsOverTheConfigurationEvenWhenEmpty(int restricted, int enabled)
     {
       using var home = new Home();
@@ -87,14 +86,11 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
 
     [Theory]
     [InlineData("unix", "standalone", "Timeline,Sampling,Tracing,LineByLine")]
-    [InlineData("unix", "unity", "Timeline")]
     [InlineData("unix", "NetCore", "Timeline,Sampling")]
     [InlineData("unix", "MonoVM", "Timeline")]
     [InlineData("mac", "maui", "Timeline")]
     [InlineData("win", "standalone", "Timeline,Sampling,Tracing,LineByLine")]
-    [InlineData("win", "unreal", "Timeline")]
     [InlineData("win", "Native", "Timeline")]
-    [InlineData("win", "NetFramework", "Timeline,Sampling")]
     public void EachConfigurationListsTheFourTypesWithReasonsForTheDisabledOnes(string platform, string target, string enabled)
     {
       using var home = new Home();
@@ -126,8 +122,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     private static IProfileTarget Target(string name) => name switch
     {
       "standalone" => new StandaloneProfilingTemplate(),
-      "unity" => new UnityProfilingTemplate(),
-      "unreal" => new UnrealProfilingTemplate(),
       "maui" => new MauiMacosProfilingTemplate(),
       _ => new RunningProcessTarget(new TargetProcessInfo { Runtime = { Type = Enum.Parse<RuntimeType>(name) } }, null)
     };

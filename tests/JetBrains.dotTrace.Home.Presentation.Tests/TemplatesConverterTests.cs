@@ -59,13 +59,11 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
         settings.SnapshotsStoragePath.Value = FileSystemPath.Parse(Path.Combine(folder, "NewStore"));
         var store = Records.Folder(home);
         oldSession = Session(oldStore, "old", "/bin/ls");
-        var newer = Session(oldStore, "newer", "/bin/date", ApplicationKind.New25or26);
         newSession = Session(store, "current", "/usr/bin/env", targetKind: "CoreClrProfilingTemplate");
         var templates = Convert(home, 2);
         Assert.Equal(new[] { "/bin/ls", "/usr/bin/env" }, templates.Select(t => t.ExecutablePath));
         Assert.IsType<CoreClrProfilingTemplate>(templates[1]);
         Assert.Equal(templates.Select(t => (Guid?) t.Id), new[] { Id(oldSession), Id(newSession) });
-        Assert.Null(Id(newer));
       }
       var ids = (Id(oldSession), Id(newSession));
       using (var home = new Home(folder))

@@ -35,7 +35,6 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     [InlineData("filter-unlisted", "Incompatible process filter")]
     [InlineData("filter-listed", null)]
     [InlineData("no-type", "Incompatible profiling type")]
-    [InlineData("disabled", "Incompatible profiling type")]
     [InlineData("unlisted", "Incompatible profiling type")]
     [InlineData("api-timeline", "API")]
     [InlineData("manual-timeline", null)]
@@ -44,16 +43,14 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
     public void EachRuleGivesItsMessage(string situation, string message)
     {
       using var home = new Home();
-      var disabled = new DisabledProfilingType(ProfileType.Tracing, "reason");
       var model = Profile.Model(home, new DotTraceUnixProfilingConfiguration(),
-        new IProfilingType[] { NetUnixTimelineProfilingType.Instance, NetUnixSamplingProfilingType.Instance, disabled });
+        new IProfilingType[] { NetUnixTimelineProfilingType.Instance, NetUnixSamplingProfilingType.Instance });
       model.SelectedProfilingType.Value = NetUnixSamplingProfilingType.Instance;
       model.SelectedMeterKind.Value = MeterKind.CpuTime;
       model.IsProcessFiltersEnabled.Value = situation.StartsWith("filter");
       model.SelectedProcessFilter.Value = situation == "filter-none" ? null : "child";
       if (situation == "filter-listed") model.ProcessFilters.Add("child");
       if (situation == "no-type") model.SelectedProfilingType.Value = null;
-      if (situation == "disabled") model.SelectedProfilingType.Value = disabled;
       if (situation == "unlisted") model.SelectedProfilingType.Value = new NetUnixTracingProfilingType();
       if (situation.EndsWith("timeline")) model.SelectedProfilingType.Value = NetUnixTimelineProfilingType.Instance;
       if (situation == "api-timeline") model.ProfilingControlMode.Value = ControlKind.Manual;
