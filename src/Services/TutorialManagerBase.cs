@@ -50,7 +50,7 @@ namespace JetBrains.dotTrace.Home.Presentation.Services
     /// </summary>
     protected SingleItemTopic BuildUriSingleItemTopic(string title, string body, string headerLinkId)
     {
-      return new SingleItemTopic(new Link(title, headerLinkId, ExecuteLinkCommand), body);
+      return new SingleItemTopic(new Link(title, headerLinkId, ExecuteLinkCommand, LinkType.ExternalUri), body);
     }
 
     protected SingleItemTopic BuildHelpSingleItemTopic(string title, string body, HelpId headerLinkId)

@@ -83,7 +83,7 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels {
         MeterKinds = model.MeterKinds.Publish();
         // The UI sees the default kind while the model's choice is not in the current list, so a
         // binding never shows an entry that is not offered.
-        SelectedMeterKind = model.SelectedMeterKind.Combine<MeterKind, IEnumerable<MeterKind>, MeterKind>(model.MeterKinds, (kind, kinds) => kinds.Contains(kind) ? kind : default(MeterKind))
+        SelectedMeterKind = model.SelectedMeterKind.Combine<MeterKind, IEnumerable<MeterKind>, MeterKind>(model.MeterKinds, (kind, kinds) => kinds != null && kinds.Contains(kind) ? kind : default(MeterKind))
           .DeferUpdate()
           .PublishWriteableWithUiState<MeterKind>(value =>
           {

@@ -58,11 +58,11 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
         }
 
         mySymbolPathsController.Value = AddSymbolPath(SymbolPaths.Value, path.FullPath);
-        // Places the caret at the final character, which sits in the trailing newline appended
-        // after the new entry.
+        // Places the caret right after the new entry, before the trailing newline appended when
+        // the list was not empty.
         SelectTextEvent.Fire(new Range(
-          mySymbolPathsController.Value.Length - 1,
-          mySymbolPathsController.Value.Length - 1));
+          mySymbolPathsController.Value.TrimEnd('\r', '\n').Length,
+          mySymbolPathsController.Value.TrimEnd('\r', '\n').Length));
       });
 
       AddServerPathCommand = new DelegateCommand(() =>

@@ -60,12 +60,11 @@ namespace JetBrains.dotTrace.Home.Presentation.ViewModels
 
     /// <summary>
     /// Each dialog run gets its own lifetime nested in the view model's, so the dialog and its view
-    /// model end with the owner. The definition is never terminated here, so it lasts as long as the
-    /// outer lifetime.
+    /// model end with the owner at the latest, and with the run itself once the dialog is answered.
     /// </summary>
     private async void OnEditSymbolServers()
     {
-      var symbolPathsLifetimeDefinition = new LifetimeDefinition(myLifetime);
+      using var symbolPathsLifetimeDefinition = new LifetimeDefinition(myLifetime);
       var lifetime = symbolPathsLifetimeDefinition.Lifetime;
 
       var symbolPaths = myModel.SymbolPaths.Value;

@@ -38,7 +38,7 @@ namespace JetBrains.Profiler.Home.Presentation.ViewModels
   /// </summary>
   public class Link : BaseLink
   {
-    public Link(string title, string target, ICommand command, LinkType type = LinkType.ExternalUri) : base(title, command)
+    public Link(string title, string target, ICommand command, LinkType type = LinkType.InternalTopic) : base(title, command)
     {
       Target = target;
       Type = type;

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using JetBrains.Application.UI.Controls.FileSystem;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.DotTrace.Features.Settings;
 using JetBrains.DotTrace.Features.ShellComponents.BothSides.Settings;
@@ -97,6 +99,23 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
       Assert.Equal(MeterKind.None, model.SelectedMeterKind.Value);
       Choose(3);
       Assert.Equal(MeterKind.CpuTrackLoss, options.SelectedMeterKind.Value);
+    }
+
+    private class NoMeterList : DotTraceUnixProfilingConfiguration
+    {
+      public NoMeterList() => MeterKinds = new Dictionary<ProfileType, IEnumerable<MeterKind>> { { ProfileType.Sampling, null } };
+    }
+
+    [Fact]
+    public void MeterKindShowsNoneWhileTheTypeHasNoMeterList()
+    {
+      using var home = new Home();
+      var model = Profile.Model(home, new NoMeterList(), null);
+      var options = new ProfilingAdvancedOptionsVm(Lifetime.Eternal, home.Get<IDialogService>(), home.Get<IAsyncCommonFileDialogs>(), model,
+        home.Get<IHostProvider>().Provider, home.Get<DotTraceProfilingUiState>(), home.Get<DotTraceProfilerProductSettings>(), null, null);
+      model.SelectedProfilingType.Value = NetUnixSamplingProfilingType.Instance;
+      DataPipeDispatcher.Pump();
+      Assert.Equal(MeterKind.None, options.SelectedMeterKind.Value);
     }
 
     [Theory]

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using JetBrains.Application.Help;
 using JetBrains.Application.StdApplicationUI;
@@ -34,6 +36,19 @@ namespace JetBrains.dotTrace.Home.Presentation.Tests
         Assert.True(link.Command.CanExecute(link));
       });
       Assert.True(page.NavigateToGeneralHelpCommand.CanExecute(null));
+      var browser = new StringWriter();
+      var console = Console.Out;
+      Console.SetOut(browser);
+      try
+      {
+        var blog = Links(page.Tutorials).Last();
+        blog.Command.Execute(blog);
+      }
+      finally
+      {
+        Console.SetOut(console);
+      }
+      Assert.StartsWith("[browser] open https://blog.example/", browser.ToString());
     }
 
     [Theory]
